@@ -223,7 +223,7 @@ namespace IceTray
             int sz = Math.Min(12, h);
             int sx = x + w - sz;
             int sy = y + h - sz;
-            if (OutMode == Datas.OutPutMode.Active)
+            if (OutMode == Datas.OutPutMode.Normal)
             {
                 g.FillRectangle(OutDataBrush, sx, sy, sz, sz);
             }
@@ -234,7 +234,7 @@ namespace IceTray
             }
             else
             {
-                // Any mode other than Active or Each draws a diagonal slash.
+                // Any mode other than Normal or Each draws a diagonal slash.
                 g.DrawLine(DrawToolI.Pen, sx + sz, sy, sx, sy + sz);
             }
             g.DrawRectangle(DrawToolI.Pen, sx, sy, sz, sz);

@@ -9,7 +9,6 @@ using IceTray;
 using IceTray.Raws;
 using IceTray.Freeze;
 using IceTray.Datas;
-using IceTray.Datas.Settings;
 using IceTray.Files;
 using IceTray.Files.IceLoad;
 using IceTray.Files.Out;
@@ -19,11 +18,8 @@ using IceTray.Act;
 using IceTray.IceKey;
 
 using GeneralO;
-using GeneralO.Serial;
-using GeneralO.WForm;
 using IceTray.Raws.Joint;
 using IceTray.Parts;
-using IceTray.Act.FpsSave;
 using IceTray.OnView.Rects;
 
 //メインのフォーム

@@ -88,9 +88,9 @@ namespace IceTray
 		internal static void LoL(IceTopElm ele, IceTopOpr opr)
 		{
 			object ob=null;
-			// NeedWorkCheck chooses the checked lookup, which gives null instead of throwing when
+			// WithCheck chooses the checked lookup, which gives null instead of throwing when
 			// the form is missing.
-			if ((opr & IceTopOpr.NeedWorkCheck) > 0)
+			if ((opr & IceTopOpr.WithCheck) > 0)
 			{
 				ob = GetWithCheck(ele);
 			}
@@ -121,12 +121,12 @@ namespace IceTray
 		{
 			if (fr == null) return;
 
-			// StateIsShow takes priority; when both flags are set, only the repaint happens.
-			if ((opr & IceTopOpr.StateIsShow) > 0)
+			// Inval takes priority; when both flags are set, only the repaint happens.
+			if ((opr & IceTopOpr.Inval) > 0)
 			{
 				fr.Invalidate();
 			}
-			else if ((opr & IceTopOpr.StateIsCalc) > 0)
+			else if ((opr & IceTopOpr.ReLoad) > 0)
 			{
 				fr.RawSize_Changed(null, null);
 			}
@@ -146,7 +146,7 @@ namespace IceTray
 			if (fr == null) return;
 
 			// View has no calculation step, so anything but StateIsShow throws.
-			if ((opr & IceTopOpr.StateIsShow) > 0)
+			if ((opr & IceTopOpr.Inval) > 0)
 			{
 				fr.Invalidate();
 			}

@@ -61,6 +61,7 @@ namespace IceTray
 			ZoomAll	,
 			Alpha	,
 			AlphaAll	,
+			light	,
 			/// <summary>
 			/// Sits after every real mode, so its value equals the count of modes before it.
 			/// </summary>
@@ -68,19 +69,13 @@ namespace IceTray
 		}
 	}
 	namespace Freeze{
-		enum CMode:int{
-			None	,
-			Select	,
-			LockSlide	,
-			Moving	,
-			LenChangeDrag	,
-		}
 		enum MapName:int{
 			Content	,
 			Compo	,
 			Head		,
 			Top		,
 			None	,
+			Quest	,
 		}
 	}
 	namespace Rawser{

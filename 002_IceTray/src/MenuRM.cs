@@ -218,7 +218,7 @@ namespace IceTray
             var target_jr = parent as JointRaw;
             if (target_jr == null) { return; }
             //削除できないときはコマンドを作成しない。
-            if (target_jr.IsCanRemove() == false) { return; }
+            if (Checker.IsCanRemove(target_jr) == false) { return; }
             var tsm2 = new ToolStripMenuItem(name);
             cms.Items.Add(tsm2);
             tsm2.Click += delegate

@@ -190,11 +190,11 @@ namespace IceTray
                     };
                 return b;
             });
-            var item_off = f(ImageConvert.ViewFilter.Clisp);
-            var item_on = f(ImageConvert.ViewFilter.Dicer);
+            var item_off = f(ImageConvert.ViewFilter.None);
+            var item_on = f(ImageConvert.ViewFilter.Pale);
             var view_fItem = new ToolStripMenuItem("Viewフィルター");
-            // The parent item is checked whenever a filter other than Clisp is in use.
-            if (ViewState.VFilter != ImageConvert.ViewFilter.Clisp)
+            // The parent item is checked whenever a filter other than None is in use.
+            if (ViewState.VFilter != ImageConvert.ViewFilter.None)
                 view_fItem.Checked = true;
 
             view_fItem.DropDownItems.AddRange(new[] { item_off, item_on });

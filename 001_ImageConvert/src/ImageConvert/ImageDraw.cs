@@ -5,15 +5,6 @@ using System.Drawing.Imaging;
 
 namespace ImageConvert
 {
-	/// <summary>
-	/// Colour filter applied when placing an image in the view.
-	/// </summary>
-	public enum ViewFilter
-	{
-		None,
-		Pale,
-	}
-
 	public static class ImageDraw
 	{
 		/// <summary>

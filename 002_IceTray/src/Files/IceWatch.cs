@@ -2,7 +2,6 @@ using System.IO;
 using System.Windows.Forms;
 using IceTray.Raws;
 using IceTray.Rawser;
-using IceNodCSharp;
 using IceTray.Rawser.Analyze;
 using IceTray.OnView;
 

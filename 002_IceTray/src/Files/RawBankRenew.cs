@@ -3,7 +3,6 @@ using System.Windows.Forms ;
 using System.Linq ;
 
 using ImageConvert;
-using Attitude;
 using IceTray;
 using IceTray.Raws ;
 
@@ -19,8 +18,8 @@ internal static class RawBankRenew {
 
 		// 対象レイヤー取得 - 必要な時陽だけ上書き
 		var Prays = tray.GetAllRaws()
-			.Where( rw => rw is Joint.JointPrime )
-			.Select( rw => (Joint.JointPrime) rw ).ToList() ;
+			.Where( rw => rw is Raws.Joint.JointPrime )
+			.Select( rw => (Raws.Joint.JointPrime) rw ).ToList() ;
 
 		bool OverRide = false ;
 		// Every layer is always processed; the flag only records whether any bank changed.
@@ -58,7 +57,7 @@ internal static class RawBankRenew {
 
 internal static class BankOneRenew {
 
-	public static bool OneRenewStart ( Joint.JointPrime rw , string renewPath , bool all ) {
+	public static bool OneRenewStart ( Raws.Joint.JointPrime rw , string renewPath , bool all ) {
 
 
 		// バンク元ごと失ったレイヤーは
@@ -78,13 +77,13 @@ internal static class BankOneRenew {
 		return false ;
 	}
 
-	private static bool Ptn_SourceNull ( Joint.JointPrime rw ) {
+	private static bool Ptn_SourceNull ( Raws.Joint.JointPrime rw ) {
 		if( rw.MainBank != null ) { rw.MainBank = null ; return true ; }
 		return false ;
 	}
 
 	// バンクがなければ作り、あれば空にする
-	private static bool Ptn_SourcePathLost ( Joint.JointPrime rw ) {
+	private static bool Ptn_SourcePathLost ( Raws.Joint.JointPrime rw ) {
 		var bank = rw.MainBank as IceDatas.IceBank ;
 
 		if( bank == null ) {
@@ -101,7 +100,7 @@ internal static class BankOneRenew {
 	}
 
 	private static bool Ptn_PathBINGO
-			( Joint.JointPrime rw , bool AllGet , string sourcePath ) {
+			( Raws.Joint.JointPrime rw , bool AllGet , string sourcePath ) {
 
 		// 読み込み範囲取得 - 画像読み込み
 		var readBlock = Images.CreateReadBlock.LetsGo( rw , AllGet , true ) ;
@@ -112,7 +111,7 @@ internal static class BankOneRenew {
 	}
 
 	private static void BankOverride
-			( Joint.JointPrime rw , List<IceDatas.IceImage> datas ) {
+			( Raws.Joint.JointPrime rw , List<IceDatas.IceImage> datas ) {
 
 		// 読み込みができなかった場合はバンクを外す
 		if( datas == null ) { rw.MainBank = null ; return ; }

@@ -190,7 +190,7 @@ static class SaveLoad
 		{
 			st = "UnKnown";
 		}
-		if (sw != SaveType.Non) { st = SaveOption(st, sw); }
+		if (sw != SaveType.Word) { st = SaveOption(st, sw); }
 		return st;
 	}
 	public static string SaveOption(string st, SaveType sw)

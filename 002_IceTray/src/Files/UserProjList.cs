@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using IceTray.Freeze;
 using IceTray.Datas;
-using IceTray.Tools;
 
 //*****************************************************************
 //プロジェクトのリスト編集

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GeneralO;
 using IceTray.Raws;
 using IceTray.Raws.Joint;
-using IceTray.Raws.MainView;
 
 namespace IceTray.Freeze
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using GeneralO;
 using IceTray.Raws;
 using IceTray.Raws.Joint;
-using IceTray.Raws.MainView;
 using IceTray.Rawser;
 using IceTray.Rawser.Analyze;
 

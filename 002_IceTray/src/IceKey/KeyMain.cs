@@ -38,9 +38,9 @@ namespace IceTray.IceKey
             Down_Raw(e, fr.Raw, fr.OperatePoint);
         }
 
-        static void Down_Raw(KeyEventArgs e, Raws.RawBar tray, Raws.MapPoint operate)
+        static void Down_Raw(KeyEventArgs e, Raws.RawBar tray, MapPoint operate)
         {
-            if (operate.Map == Raws.MapPoint.MapMode.RawUp)
+            if (operate.Map == Freeze.MapName.Content)
             {
                 tray.KeyDown(operate.ToPoint, e);
                 IceForm.ReFree(OnView.ViewReflect.Freeze);

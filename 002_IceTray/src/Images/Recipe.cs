@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using IceTray.Rawser;
 using IceTray.Datas;
-using IceTray.Act.Com;
 using IceTray.Act;
 using ImageConvert;
 using ColorPick;

@@ -1,9 +1,7 @@
 using System.Drawing;
 using IceDatas;
 using IceTray.Parts;
-using GeneralO.WinForm;
 using IceTray.Datas;
-using IceTray.Image;
 
 namespace IceTray.Images
 {

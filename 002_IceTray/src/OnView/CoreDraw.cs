@@ -14,19 +14,18 @@ using IceTray.Datas;
 using IceTray.OnView.Rects;
 using GeneralO;
 
-using Lib;
 
 
 namespace IceTray.OnView
 {
 	static class CoreDraw
 	{
-		static internal ViewReflect Reflect = ViewReflect.Cont;
+		static internal ViewReflect Reflect = ViewReflect.Freeze;
 
 		static internal void Start(Graphics g, Freezer free)
 		{
 			// Only the two known view modes draw; any other value throws.
-			if (Reflect == ViewReflect.Cont)  { Core(g, free); }
+			if (Reflect == ViewReflect.Freeze)  { Core(g, free); }
 			else if (Reflect == ViewReflect.Sc) { SourcePage(g); }
 
 			else { throw new Exception(); }
@@ -76,7 +75,7 @@ namespace IceTray.OnView
 
 
 			//位置情報描画
-			if (RectsV.oprtMode != OprtMode.light)
+			if (RectsV.oprtMode != PoprtMode.light)
 			{
 				Size Form = new Size(vW, vH);
 				ViewState.PosModeDraw(g, Form, zm, new PointF(cW, cH));
@@ -120,7 +119,7 @@ namespace IceTray.OnView
 			BlankDraw.OnBlank_Just(g, ClipX, ClipY, W, H);
 
 			//位置情報描画 シンプルなやつだけ
-			if(RectsV.oprtMode != OprtMode.light)
+			if(RectsV.oprtMode != PoprtMode.light)
 			{ ViewState.PosModeDraw_OnlyPos(g); }
 		}
 	}

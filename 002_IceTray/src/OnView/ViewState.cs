@@ -4,7 +4,6 @@ using IceTray.Rawser;
 using IceTray.Raws;
 using IceTray.Datas;
 using IceTray.Parts;
-using IceTray.HeadGold;
 using GeneralO;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
@@ -21,7 +20,7 @@ namespace IceTray.OnView
 	{
 		internal static Pos ViewPos = Pos.Default;
 
-		internal static ViewFilter VFilter = ViewFilter.NormalToHalg;
+		internal static ViewFilter VFilter = ViewFilter.None;
 		/// <summary>
 		/// 現在の表示倍率を返す
 		/// </summary>

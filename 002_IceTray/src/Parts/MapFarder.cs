@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Drawing ;
 using System.Windows.Forms ;
-using Attitude ;
 
 namespace IceTray.Parts {
 	// ★マップ版

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using GeneralO;
-using GeneralO.WinForm;
 
 namespace IceTray.Parts
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using IceTray.Raws;
 using IceTray.Raws.Joint;
-using IceTray.Raws.Insts;
 using GeneralO;
 using IceTray;
 using IceTray.Act;

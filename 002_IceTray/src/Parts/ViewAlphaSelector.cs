@@ -67,7 +67,7 @@ namespace IceTray.Parts {
 			int N = rC.Num ;
 			ViewState.ViewPos.Alpha = N ;
 			// The new alpha is stored before the view is refrozen so the redraw uses it.
-			IceForm.ReFree( () => ViewReflect.Freeze() ) ;
+			IceForm.ReFree( ViewReflect.Freeze ) ;
 		}
 
 		private void InitializeComponent() {

@@ -16,8 +16,6 @@ using IceTray.Freeze;
 
 using IceTray.Raws.Joint.Table;
 using IceTray.Raws.Test;
-using IceTray.Raws.Tables;
-using IceTray.Raws.Planes;
 
 namespace IceTray.Raws
 {
@@ -314,9 +312,7 @@ namespace IceTray.Raws
                 if (rd == RawsData.OutData) { return GetParent_OutputData(child); }
                 if (rd == RawsData.NearView) { return GetPData.NearView(this, false); }
                 if (rd == RawsData.ViewCenter) { return GetPData.ViewCenter(this); }
-                // This branch tests the same kind as the line above and so is never reached; the
-                // selection lookup cannot be obtained through this method.
-                if (rd == RawsData.ViewCenter) { return GetPData.ViewSerect(this); }
+                if (rd == RawsData.ViewSerect) { return GetPData.ViewSerect(this); }
                 if (rd == RawsData.ViewOutSize) { return GetPData.ViewOutSize(this); }
                 return null;
             }

@@ -1,7 +1,6 @@
 using ColorPick;
 using IceTray;
 using IceTray.Freeze;
-using IceTray.Operate;
 using IceTray.Rawser.Analyze;
 using IceTray.Raws.Joint;
 using System;

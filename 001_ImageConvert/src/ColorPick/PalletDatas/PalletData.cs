@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using GeneralO.SystemData;
 using System;
 using ColorPick.PalletDatas.Group;
 using GeneralO;
 using ColorPick;
-using GeneralCS;
 using Utility;
 
 namespace ColorPick.PalletDatas

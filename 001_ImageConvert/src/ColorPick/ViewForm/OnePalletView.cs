@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Utility.Forms;
-using Utility.Modified;
 
 using ColorPick.PalletDatas;
 using ColorPick.PalletDatas.Group;

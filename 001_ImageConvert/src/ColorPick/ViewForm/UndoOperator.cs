@@ -62,7 +62,7 @@ namespace ColorPick.ViewForm
 		public void SetColorSet( Control parent , OnePalletView view , int x , int y , Color c , Color memo )
 		{
 			object[] data = new object[] { parent , view , x, y , c , memo };
-			var undo = new DoData( UndoPtrn.Color_set , data );
+			var undo = new DoData( UndoPtrn.ColorSet , data );
 			NewDataSet( undo );
 		}
 
@@ -77,7 +77,7 @@ namespace ColorPick.ViewForm
 		public void SetHeadName( Control parent , OnePalletView view , int x , string name , string memo )
 		{
 			object[] data = new object[] { parent , view , x , name , memo };
-			var undo = new DoData( UndoPtrn.Name , data );
+			var undo = new DoData( UndoPtrn.HeadName , data );
 			NewDataSet( undo );
 		}
 
@@ -91,7 +91,7 @@ namespace ColorPick.ViewForm
 		public void SetLineInsert( Control parent , OnePalletView view , int x , ColorRowLine ln , PalletGroup group )
 		{
 			object[] data = new object[] { parent , view , x , ln , group };
-			var undo = new DoData( UndoPtrn.Line_insert , data );
+			var undo = new DoData( UndoPtrn.LineInsert , data );
 			NewDataSet( undo );
 		}
 
@@ -105,7 +105,7 @@ namespace ColorPick.ViewForm
 		public void SetLineDelete( Control parent , OnePalletView view , int x , ColorRowLine memo , PalletGroup group )
 		{
 			object[] data = new object[] { parent , view , x , memo , group };
-			var undo = new DoData( UndoPtrn.Line_delete , data );
+			var undo = new DoData( UndoPtrn.LineDelete , data );
 			NewDataSet( undo );
 		}
 
@@ -121,7 +121,7 @@ namespace ColorPick.ViewForm
 		public void SetLineMove( Control parent , OnePalletView view , int cat , int dog ,PalletGroup g1 , PalletGroup g2 )
 		{
 			object[] data = new object[] { parent , view , cat , dog,g1,g2 };
-			var undo = new DoData( UndoPtrn.Line_move , data );
+			var undo = new DoData( UndoPtrn.LineMove , data );
 			NewDataSet( undo );
 		}
 	}
@@ -130,25 +130,25 @@ namespace ColorPick.ViewForm
 	{
 		public static bool Do( DoData data , bool vctUndo )
 		{
-			if( data.Ptrn == UndoPtrn.Color_set )
+			if( data.Ptrn == UndoPtrn.ColorSet )
 			{
 				return ColorSet( ( object[] )data.Data , vctUndo );
 			}
-			else if( data.Ptrn == UndoPtrn.Name )
+			else if( data.Ptrn == UndoPtrn.HeadName )
 			{
 				return HeadName( ( object[] )data.Data , vctUndo );
 			}
-			else if( data.Ptrn == UndoPtrn.Line_insert )
+			else if( data.Ptrn == UndoPtrn.LineInsert )
 			{
 				if( vctUndo == true ) return LineInsert( ( object[] )data.Data );
 				else return LineDelete( ( object[] )data.Data );
 			}
-			else if( data.Ptrn == UndoPtrn.Line_delete )
+			else if( data.Ptrn == UndoPtrn.LineDelete )
 			{
 				if( vctUndo == true ) return LineDelete( ( object[] )data.Data );
 				else return LineInsert( ( object[] )data.Data );
 			}
-			else if( data.Ptrn == UndoPtrn.Line_move )
+			else if( data.Ptrn == UndoPtrn.LineMove )
 			{
 				return LineMove( ( object[] )data.Data , vctUndo );
 			}

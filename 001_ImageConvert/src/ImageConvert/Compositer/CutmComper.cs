@@ -4,7 +4,6 @@ using System.Drawing;
 
 using IceDatas;
 using ImageConvert.ByteImages;
-using ImageConvert.ImageApply;
 using ColorPick;
 
 

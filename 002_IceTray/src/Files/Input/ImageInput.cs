@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Collections.Generic;
 using System.IO;
 
-using IceBillyG;
 using PsdConvert;
 
 using IceDatas;

@@ -7,12 +7,9 @@ using IceTray.Raws.Joint;
 using IceTray.Forms;
 using IceTray.Datas;
 using IceTray.Rawser;
-using IceNodCSharp;
 using System.Drawing;//New集約可能
 using IceTray.Freeze;//New集約可能
-using ImageConvert.Out;
 using System.Windows.Forms;
-using MovieInductor;//New(For GeneralI)
 using System.IO;
 
 namespace IceTray.Files.Out

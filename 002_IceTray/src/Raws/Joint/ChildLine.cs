@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SLCD = SLProject.CreateData;
 
-using IceTray.Peer.PeerS;
 using IceTray.Freeze;
 
 namespace IceTray.Raws.Joint
@@ -145,7 +143,7 @@ namespace IceTray.Raws.Joint
 		{
 			base.ContentDraw(g, map, sp);
 			if (HeadView) DrawRect.OneHead(g, HeadRect, this);
-			CCDraw.Draw_Empty(g, CoverRect, false, Color.Red);
+			CCDraw.Draw_Empty(g, CoverRect, false, Color.Red, 255);
 		}
 		#endregion
 

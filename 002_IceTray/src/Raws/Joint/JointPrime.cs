@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using Lib;
 using IceDatas;
 using ImageConvert.PalletRuns;
 
@@ -17,11 +16,8 @@ using IceTray.Rawser.Remad;
 
 using IceTray.Raws.Joint.Table;
 using IceTray.Raws.Test;
-using IceTray.Raws.Planes;
-using IceTray.Raws.Tables;
 
 using IceTray.Freeze;
-using IceTray.View;
 using IceTray.Images;
 using IceTray.Act;
 

@@ -4,14 +4,12 @@ using System.IO;
 using System.Windows.Forms;
 using GeneralO;
 using ImageConvert.PalletRuns;
-using ImageConvert.PalletRuns.Match;
 using IceDatas;
 using IceTray.Datas;
 using IceTray.Freeze;
 using IceTray.Images;
 using IceTray.OnView;
 using IceTray.Rawser;
-using IceTray.IceKey.Numkey;
 
 
 namespace IceTray.Raws.Joint

@@ -253,7 +253,7 @@ namespace IceTray.Raws.Joint
 				// one.
 				if ( raw.Open && ! ( raw is JointRaw_Row ) ) continue;
 				
-				var num = raw.Number;
+				int num = raw.Number;
 				
 				if ( num == 0 ) {
 					if ( IceParam.GrayNumbersDraw ) {

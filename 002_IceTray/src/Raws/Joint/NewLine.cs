@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using IceTray.Raws.OldLines;
-using GeneralO.Inout;
 
 namespace IceTray.Raws.Joint
 {

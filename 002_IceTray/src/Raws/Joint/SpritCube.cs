@@ -2,10 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SLCD=SLProject.CreateData;
 
 using GeneralO;
-using IceTray.Peer.PeerS;
 using IceTray.Freeze;
 
 namespace IceTray.Raws.Joint
@@ -100,7 +98,7 @@ namespace IceTray.Raws.Joint
 					bs.Dispose();
 				}
 
-				CCDraw.CubeDraw(g, ContRect, this, Color.Blue);
+				CCDraw.CubeDraw(g, ContRect, this, Color.Blue, 255);
 			}
 		}
 

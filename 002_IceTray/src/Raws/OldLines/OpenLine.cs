@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
-using IceTray.Interface;
 using IceTray.Files;
-using IceTray.IceDraw;
-using IceTray.Operate;
 
 namespace IceTray.Raws.OldLines
 {

@@ -1,6 +1,4 @@
 using IceTray.Files;
-using IceTray.Interface;
-using IceTray.Operate;
 using System.IO;
 
 namespace IceTray.Raws.OldLines

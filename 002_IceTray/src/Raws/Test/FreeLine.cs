@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 //コントローラー
-using Lib;
 
 //描画基礎
 using System.Drawing;
@@ -23,7 +22,6 @@ using IceDatas;
 using IceTray.Rawser;
 using IceTray.Datas;
 
-using IceTray.Raws.Character.Player;
 
 
 namespace IceTray.Raws.Test

@@ -1,10 +1,8 @@
 using System.Windows.Forms;
 
-using SLCD = SLProject.CreateData;
 
 using IceTray.Act;
 using IceTray.Raws.Joint;
-using IceTray.Raws.Tray;
 
 namespace IceTray.Raws.Test
 {

@@ -3,7 +3,6 @@ using IceTray.Raws;
 using IceTray.Raws.Joint;
 using IceTray.Raws.Joint.Table;
 using IceTray.Act;
-using Lib.Tunnel;
 
 namespace IceTray.Rawser.Control
 {
@@ -51,7 +50,7 @@ namespace IceTray.Rawser.Control
         {
             // Recursive: every joint group is left with at least one child by adding its default
             // bar.
-            List<RawBar> rws = top.GetRaws(JointPrime.RawsMode.Joint);
+            List<RawBar> rws = top.GetRaws(RawsMode.Joint);
             if (rws.Count == 0)
             {
                 var r = top.GetDefaultRaw();
@@ -59,7 +58,7 @@ namespace IceTray.Rawser.Control
             }
 
             // Re-read because the add above changed the list.
-            rws = top.GetRaws(JointPrime.RawsMode.Joint);
+            rws = top.GetRaws(RawsMode.Joint);
             foreach (RawBar raw in rws)
             {
                 var j = raw as JointRaw;
@@ -76,7 +75,7 @@ namespace IceTray.Rawser.Control
         /// </summary>
         static void TableCheck(JointPrime top, RawBar changed,ActPtn ptn)
         {
-            List<RawBar> rws = top.GetRaws(JointPrime.RawsMode.Joint);
+            List<RawBar> rws = top.GetRaws(RawsMode.Joint);
             foreach (RawBar raw in rws)
             {
                 BoxTable bt;
@@ -122,7 +121,7 @@ namespace IceTray.Rawser.Control
         static void OpenSynchro(RawBar parent)
         {
             bool open = parent.Open;
-            List<RawBar> bars = parent.GetRaws(JointPrime.RawsMode.Joint);
+            List<RawBar> bars = parent.GetRaws(RawsMode.Joint);
             foreach (RawBar cutRaw in bars)
             {
                 if (cutRaw.Open != open)

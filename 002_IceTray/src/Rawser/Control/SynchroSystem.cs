@@ -35,10 +35,10 @@ namespace IceTray.Rawser.Control {
                     First_Add(tank, changed);
                 else if (ptn == ActPtn.Rem)
                     First_Rev(tank, changed);
-                else if (ptn == ActPtn.LenChange) { }
+                else if (ptn == ActPtn.Len) { }
                 else
                     IceForm.DebugState("シンクロ：アナザー発生");
-                // Returns true even for LenChange or an unhandled pattern, which still ends the
+                // Returns true even for Len or an unhandled pattern, which still ends the
                 // search in TableSynchro.
                 return true;
             }
@@ -49,7 +49,7 @@ namespace IceTray.Rawser.Control {
             if (checkRaw.Contains(changed)) {
                 if (ptn == ActPtn.Add)
                     First_Rev(tank, check);
-                else if (ptn == ActPtn.Rem || ptn == ActPtn.LenChange)
+                else if (ptn == ActPtn.Rem || ptn == ActPtn.Len)
                     LenSynchro(checkRaw, changed);
                 else
                     IceForm.DebugState("シンクロ：アナザー発生");
@@ -62,7 +62,7 @@ namespace IceTray.Rawser.Control {
             foreach (RawBar checkraw in checkRaw) {
                 List<RawBar> allRaw = checkraw.GetAllRaws();
                 if (allRaw.Contains(changed)) {
-                    if (ptn == ActPtn.Add || ptn == ActPtn.Rem || ptn == ActPtn.LenChange)
+                    if (ptn == ActPtn.Add || ptn == ActPtn.Rem || ptn == ActPtn.Len)
                         LenSynchro(checkRaw, checkraw);
                     else
                         IceForm.DebugState("シンクロ：アナザー発生");

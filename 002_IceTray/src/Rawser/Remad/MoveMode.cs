@@ -9,7 +9,6 @@ using IceTray.Raws.Test;
 using IceTray.Rawser.Remad;
 using IceTray.Freeze;
 using IceTray.Act;
-using IceTray.Dia;
 
 namespace IceTray.Rawser.Remad {
     /// <summary>
@@ -46,7 +45,7 @@ namespace IceTray.Rawser.Remad {
             // a CubePrime enters LenChangeDrag.
             if(MoveRects[1].Contains(mouse) || MoveRects[0].Contains(mouse)) {
                 if(MoveRects[1].Contains(mouse)) {
-                    fr.MemoPoint = fr.GetFramePoint(mouse);
+                    fr.MemoPoint = FrClicker.GetFramePoint(fr, mouse);
                     CubePrime res = fr.Raw.GetOperateRaw(fr.MemoPoint) as CubePrime;
                     if(res != null) {
                         LenItem = res;
@@ -84,7 +83,7 @@ namespace IceTray.Rawser.Remad {
             int realRow = (fr.Raw as MainTray).GetRouteXY(rw, Para.X);
             int realCol = (fr.Raw as MainTray).GetRouteXY(rw, Para.Y);
 
-            MapPoint res = fr.GetFramePoint(mouse);
+            MapPoint res = FrClicker.GetFramePoint(fr, mouse);
             fr.MemoPoint = res;
             difPoint.X = realRow - res.Frame;
             difPoint.Y = realCol - res.Row;

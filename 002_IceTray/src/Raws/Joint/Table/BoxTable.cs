@@ -3,24 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using IceTray.Datas;
-using IceTray.Base;
 using IceTray.Rawser;
 using IceTray.Rawser.Analyze;
 using GeneralO;
-using GeneralO.Serialize;
-using GeneralO.WinForm;
 using IceTray.Act;
-using IceTray.Act.Com;
-using IceTray.Tools.Com;
 using IceTray.Parts;
-using IceTray.Tools.Single;
 using IceDatas;
 using IceTray.Images;
 using ImageConvert;
 using IceTray.OnView;
 using IceTray.Raws.Joint.Table;
 using System.IO;
-using IceTray.Raws.Gold;
 using IceTray.Raws;
 
 namespace IceTray.Raws.Joint.Table

@@ -3,17 +3,10 @@ using IceTray.Rawser;
 using System.Windows.Forms;
 using IceTray.Datas;
 using IceTray.Rawser.Analyze;
-using IceTray.Base;
-using GeneralO.Math;
-using GeneralO.WinForm;
 using IceDatas;
 using IceTray.Images;
 using System.IO;
-using IceTray.Tools.Single;
-using GeneralO.Serialize;
-using IceTray.Act.Com;
 using IceTray.Act;
-using IceTray.Raws.Gold;
 
 namespace IceTray.Raws.Joint.Table
 {

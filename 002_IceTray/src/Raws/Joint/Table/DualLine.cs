@@ -9,7 +9,6 @@ using IceTray.Raws;
 using IceTray.Rawser;
 using IceTray.Rawser.Analyze;
 using IceTray.Act;
-using IceTray.MyTray;
 using GeneralO;
 using IceTray.Files;
 using IceTray.Files.Out;
@@ -408,7 +407,7 @@ namespace IceTray.Raws.Joint.Table
 			List<RawBar> rs = new List<RawBar>();
 			
 			foreach (RawBar rw in raws) {
-				if (rw is Joint.Table.CubePrime) {
+				if (rw is CubePrime) {
 					rs.Add(rw);
 				}
 			}

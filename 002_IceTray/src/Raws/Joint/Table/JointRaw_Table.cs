@@ -3,11 +3,8 @@ using IceTray.Rawser;
 using IceTray.Datas;
 using IceTray.Rawser.Analyze;
 using IceDatas;
-using IceTray.Act.Com;
 using IceTray.Act;
 using System.Windows.Forms;
-using GeneralO.WinForm;
-using IceTray.Base;
 namespace IceTray.Raws.Joint.Table
 {
 	/// <summary>

@@ -3,10 +3,8 @@ using System.Windows.Forms;
 using IceTray.Freeze;
 using IceTray.Act;
 
-using IceBillyG;
 using IceTray;
 using IceTray.Raws;
-using IceTray.Raws.Labels;
 using IceTray.Files;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-using IceTray.MyTray;
 using IceTray.Act;
 using IceTray.Freeze;
 

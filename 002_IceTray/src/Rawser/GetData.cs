@@ -1,0 +1,9 @@
+using System;
+using IceTray.Raws;
+namespace IceTray.Rawser
+{
+    internal static class GetData
+    {
+        internal static string ActiveSourcePath(RawBar rw, Para p) { throw new NotImplementedException(); }
+    }
+}
