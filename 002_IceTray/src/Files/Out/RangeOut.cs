@@ -130,7 +130,7 @@ namespace IceTray.Files.Out
                 ln.DataCollect(I, 0, dts.Datas, Data, md);
                 dts.Datas.Add(new PosData(AddPos));
                 Bitmap b = dts.OutPutImage(map);
-                b.Save(lastFileDmy);
+                using (var fs = File.Create(lastFileDmy)) { b.Save(fs, System.Drawing.Imaging.ImageFormat.Png); }
                 b.Dispose();
             }
             // With OverCut, numbered files left over from an earlier, longer output are deleted
@@ -176,7 +176,7 @@ namespace IceTray.Files.Out
                 dts.Datas.Add(new SetViewTop());
                 dts.Datas.Add(new PosData(AddPos));
                 Bitmap b = dts.OutPutImage(map);
-                b.Save(lastFileDmy);
+                using (var fs = File.Create(lastFileDmy)) { b.Save(fs, System.Drawing.Imaging.ImageFormat.Png); }
                 b.Dispose();
                 PCount++;
                 // Moves ahead by the cut's length, so each image is drawn at the first frame of
