@@ -28,7 +28,7 @@ namespace IceTray.Forms
         internal OutputForm(RawBar rw)
         {
             this.Text = "出力設定";
-            this.Size = new Size(420, 250);
+            this.Size = new Size(420, 220);
 
             var lbFolder = new Label();
             lbFolder.Text = "出力フォルダ";
@@ -60,8 +60,8 @@ namespace IceTray.Forms
             cbOverCut.Checked = OverCut;
             ObjectSetter(cbOverCut, 90, 105);
 
-            ObjectSetter(okButton, 200, 170);
-            ObjectSetter(cancelButton, 300, 170);
+            ObjectSetter(okButton, 200, 145);
+            ObjectSetter(cancelButton, 300, 145);
             AcceptButton = okButton;
             CancelButton = cancelButton;
 
