@@ -26,16 +26,16 @@ namespace IceTray.Forms
             Size = new Size(380, 400);
 
             int y = 15;
-            Check(cbMaster, "マスターモード", IceParam.MasterMode, ref y);
-            Check(cbWindowSize, "ウィンドウサイズを保存する", IceParam.WindowSizeSave, ref y);
-            Number(nmNumbers, "ナンバーの桁数", 1, 3, IceParam.NumbersNumber, ref y);
-            Check(cbGrayNumbers, "セレクト中にナンバーズをモノクロ化", IceParam.GrayNumbersDraw, ref y);
-            Check(cbNotPallarel, "表示を交錯させない", IceParam.NotPallarelCompo, ref y);
-            Check(cbCvbView, "表示でCVBを使う", IceParam.UseCrossVerB_View, ref y);
-            Check(cbCvbOut, "出力でCVBを使う", IceParam.UseCrossVerB_OutPut, ref y);
-            Check(cbFrameSkip, "フレームスキップ", IceParam.FrameSkip, ref y);
-            Number(nmSpeed, "プレビューの速度(%)", 1, 1000, IceParam.ViewSpeed, ref y);
-            Check(cbRenewSelect, "更新は選択範囲のみ", IceParam.DefaultRenewSelect, ref y);
+            Check(cbMaster, "cbMaster", "マスターモード", IceParam.MasterMode, ref y);
+            Check(cbWindowSize, "cbWindowSize", "ウィンドウサイズを保存する", IceParam.WindowSizeSave, ref y);
+            Number(nmNumbers, "nmNumbers", "ナンバーの桁数", 1, 3, IceParam.NumbersNumber, ref y);
+            Check(cbGrayNumbers, "cbGrayNumbers", "セレクト中にナンバーズをモノクロ化", IceParam.GrayNumbersDraw, ref y);
+            Check(cbNotPallarel, "cbNotPallarel", "表示を交錯させない", IceParam.NotPallarelCompo, ref y);
+            Check(cbCvbView, "cbCvbView", "表示でCVBを使う", IceParam.UseCrossVerB_View, ref y);
+            Check(cbCvbOut, "cbCvbOut", "出力でCVBを使う", IceParam.UseCrossVerB_OutPut, ref y);
+            Check(cbFrameSkip, "cbFrameSkip", "フレームスキップ", IceParam.FrameSkip, ref y);
+            Number(nmSpeed, "nmSpeed", "プレビューの速度(%)", 1, 1000, IceParam.ViewSpeed, ref y);
+            Check(cbRenewSelect, "cbRenewSelect", "更新は選択範囲のみ", IceParam.DefaultRenewSelect, ref y);
 
             ObjectSetter(okButton, 150, y + 10);
             ObjectSetter(cancelButton, 250, y + 10);
@@ -43,8 +43,9 @@ namespace IceTray.Forms
             CancelButton = cancelButton;
         }
 
-        void Check(CheckBox cb, string text, bool value, ref int y)
+        void Check(CheckBox cb, string name, string text, bool value, ref int y)
         {
+            cb.Name = name;
             cb.Text = text;
             cb.Width = 320;
             cb.Checked = value;
@@ -52,10 +53,11 @@ namespace IceTray.Forms
             y += 28;
         }
 
-        void Number(NumericUpDown nm, string text, int min, int max, int value, ref int y)
+        void Number(NumericUpDown nm, string name, string text, int min, int max, int value, ref int y)
         {
             var lb = new Label() { Text = text, Width = 200 };
             ObjectSetter(lb, 20, y + 3);
+            nm.Name = name;
             nm.Minimum = min;
             nm.Maximum = max;
             nm.Value = value < min ? min : (max < value ? max : value);

@@ -21,10 +21,10 @@ namespace IceTray.Forms
             Text = "数値入力";
             Size = new Size(300, 230);
 
-            Row(txX, "X", pos.PointX, 15);
-            Row(txY, "Y", pos.PointY, 45);
-            Row(txZoom, "倍率(%)", pos.Zoom, 75);
-            Row(txAlpha, "透明度(0-100)", pos.Alpha, 105);
+            Row(txX, "txX", "X", pos.PointX, 15);
+            Row(txY, "txY", "Y", pos.PointY, 45);
+            Row(txZoom, "txZoom", "倍率(%)", pos.Zoom, 75);
+            Row(txAlpha, "txAlpha", "透明度(0-100)", pos.Alpha, 105);
 
             ObjectSetter(okButton, 80, 145);
             ObjectSetter(cancelButton, 180, 145);
@@ -32,8 +32,9 @@ namespace IceTray.Forms
             CancelButton = cancelButton;
         }
 
-        void Row(TextBox tx, string text, float value, int top)
+        void Row(TextBox tx, string name, string text, float value, int top)
         {
+            tx.Name = name;
             var lb = new Label() { Text = text, Width = 110 };
             ObjectSetter(lb, 20, top + 3);
             tx.Width = 120;
