@@ -81,6 +81,8 @@ namespace IceTray.Files.IceLoad
                     else if (s == WINDOW) IceForm.MainForm.WindowSizeRead(sr);
                 }
             }
+            // fps表示の速度など
+            IceForm.IcePartsRefresh();
         }
 
         static void Settings_Read(StreamReader sr)

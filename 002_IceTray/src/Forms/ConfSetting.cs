@@ -23,7 +23,7 @@ namespace IceTray.Forms
         internal ConfSetting()
         {
             Text = "環境設定";
-            Size = new Size(380, 400);
+            Size = new Size(380, 380);
 
             int y = 15;
             Check(cbMaster, "cbMaster", "マスターモード", IceParam.MasterMode, ref y);
@@ -81,6 +81,7 @@ namespace IceTray.Forms
             IceParam.FrameSkip = cbFrameSkip.Checked;
             IceParam.ViewSpeed = (int)nmSpeed.Value;
             IceParam.DefaultRenewSelect = cbRenewSelect.Checked;
+            IceForm.IcePartsRefresh();
         }
     }
 }
