@@ -106,7 +106,7 @@ namespace PsdConvert
 				RLEMode st = RLEMode.Ready;
 				for( int i = 0 ; i < d.Length ; i++ )
 				{
-					if( loopNum * 4 + 5 > bt.Length ) break;
+					if( loopNum * 4 + 4 > bt.Length ) break;
 
 					if( st == RLEMode.Ready )
 					{

@@ -435,10 +435,9 @@ namespace ColorPick.PalletDatas
             {
                 var so = all ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
                 Dictionary<string, string> ret = new Dictionary<string, string>();
-                // The "*.itp" pattern alone would not match four-letter extensions, but the search
-                // also matches on the short 8.3 name form, and the exact check below keeps only
-                // .itpd and .itpa.
-                string[] ext = Directory.GetFiles(top, "*.itp", so);
+                // "*.itp*" takes the four-letter extensions on Mono as well, where "*.itp" matches
+                // only ".itp"; the exact check below keeps only .itpd and .itpa.
+                string[] ext = Directory.GetFiles(top, "*.itp*", so);
                 foreach (var s in ext)
                 {
                     var extst = Path.GetExtension(s);

@@ -1,0 +1,169 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ColorPick;
+using ColorPick.PalletDatas;
+using ColorPick.ViewForm;
+using GeneralO;
+using IceDatas;
+using ImageConvert.PalletRuns;
+using PsdConvert;
+using Xunit;
+
+namespace IceTray.Tests
+{
+    public class LibraryTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "icetray-lib-" + Guid.NewGuid().ToString("N"));
+
+        public LibraryTests() { Directory.CreateDirectory(dir); }
+
+        public void Dispose() { Directory.Delete(dir, true); }
+
+        static Bitmap Fill(int w, int h, Color c)
+        {
+            var bm = new Bitmap(w, h);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    bm.SetPixel(x, y, c);
+            return bm;
+        }
+
+        static IceByte Layer(string name, Bitmap bm, int x = 0, int y = 0)
+        {
+            return new IceByte(bm, new Point(x, y)) { Name = name };
+        }
+
+        static void SameColor(Color expected, Color actual)
+        {
+            Assert.Equal(expected.ToArgb(), actual.ToArgb());
+        }
+
+        // --- jobs ---
+
+        [Fact]
+        public void PsdWrittenByFileWriteIsReadBackWithItsLayersAndPixels()
+        {
+            var bg = Fill(8, 6, Color.Red);
+            bg.SetPixel(7, 5, Color.Blue);
+            var ink = Fill(4, 2, Color.FromArgb(128, 0, 200, 0));
+            var group = new IceBank { Name = "grp" };
+            group.Datas.Add(Layer("ink", ink, 1, -1));
+            var bank = new IceBank();
+            bank.Datas.Add(Layer("bg", bg));
+            bank.Datas.Add(group);
+            string path = Path.Combine(dir, "two.psd");
+
+            FileCreate.FileWrite(bank, new PsdHeader(new Size(8, 6)), path);
+            var psd = new PsdData(path);
+
+            Assert.Equal(new Size(8, 6), psd.Size);
+            Assert.Equal(new[] { "bg", "</Layer set>", "ink", "grp" }, psd.Layers.Select(l => l.Name));
+            Assert.True(psd.Layers[1].IsUnder);
+            Assert.True(psd.Layers[3].IsTop);
+            var rbg = psd.Layers[0];
+            Assert.Equal(new Rectangle(0, 0, 8, 6), new Rectangle(rbg.X, rbg.Y, rbg.W, rbg.H));
+            SameColor(Color.Red, rbg.Bitmap.GetPixel(0, 0));
+            SameColor(Color.Blue, rbg.Bitmap.GetPixel(7, 5));
+            var rink = psd.Layers[2];
+            Assert.Equal(new Rectangle(3, 1, 4, 2), new Rectangle(rink.X, rink.Y, rink.W, rink.H));
+            Assert.Equal(new Point(1, -1), rink.CenterPoint);
+            SameColor(Color.FromArgb(128, 0, 200, 0), rink.Bitmap.GetPixel(3, 1));
+        }
+
+        [Fact]
+        public void PaletteSavedAsItpdLoadsBackTheSame()
+        {
+            var pd = new PalletData();
+            pd.SetColor(Color.Red, 0, 0);
+            pd.SetColor(Color.Blue, 0, 2);
+            pd.SetColor(Color.Lime, 0, -1);
+            pd.SetColor(Color.Yellow, 1, 0);
+            pd.Lines[0].Name = "skin";
+            pd.Lines[0].Alpha = 100;
+            pd.Lines[1].EraseOK = true;
+            pd.Lines.Add(new BorderCRL { Name = "sep" });
+            pd.LoadFile = Path.Combine(dir, "pal.itpd");
+
+            PalletData.LineSave(pd);
+            var back = PalletData.LineLoad(pd.LoadFile);
+
+            Assert.Equal(3, back.LinesCount());
+            SameColor(Color.Red, back.GetColor(0, 0));
+            Assert.Equal(Color.Empty, back.GetColor(0, 1));
+            SameColor(Color.Blue, back.GetColor(0, 2));
+            SameColor(Color.Lime, back.GetColor(0, -1));
+            Assert.Equal("skin", back.Lines[0].Name);
+            Assert.Equal(100, back.Lines[0].Alpha);
+            SameColor(Color.Yellow, back.GetColor(1, 0));
+            Assert.True(back.Lines[1].EraseOK);
+            Assert.True(back.IsBorder(2));
+            Assert.Equal("sep", back.Lines[2].Name);
+        }
+
+        [Fact]
+        public void PalletRunRecolorsTheBaseByThePaletteAndKeepsTheLinesOnTop()
+        {
+            // palette folder as PalletUsing.PalletCreate reads it: a name file listing an .itpd
+            var pd = new PalletData { LoadFile = Path.Combine(dir, "base.itpd") };
+            pd.SetColor(Color.Red, 0, 0);
+            pd.SetColor(Color.Blue, 0, 1);
+            pd.SetColor(Color.Lime, 1, 0);
+            pd.SetColor(Color.Yellow, 1, 1);
+            PalletData.LineSave(pd);
+            File.WriteAllText(Path.Combine(dir, "chara.itpn"), "base\n");
+            string top = IceConnect.PalletTop;
+            IceConnect.PalletTop = dir;
+            PalletName pallet;
+            try { pallet = PalletName.Loader.TryLoad(dir, "chara"); }
+            finally { IceConnect.PalletTop = top; }
+
+            var baseBm = Fill(4, 4, Color.Red);
+            for (int y = 0; y < 4; y++) { baseBm.SetPixel(2, y, Color.Lime); baseBm.SetPixel(3, y, Color.Lime); }
+            baseBm.SetPixel(1, 3, Color.White);
+            var lineBm = Fill(4, 4, Color.Transparent);
+            lineBm.SetPixel(0, 0, Color.Black);
+            var bank = new IceBank();
+            bank.Datas.Add(Layer("base", baseBm));
+            bank.Datas.Add(Layer("line", lineBm));
+
+            var result = PalletRun.Run(bank, new PalletInfo { PalletName = "chara" }, pallet).Img;
+
+            SameColor(Color.Black, result.GetPixel(0, 0));
+            SameColor(Color.Blue, result.GetPixel(1, 0));
+            SameColor(Color.Yellow, result.GetPixel(3, 2));
+            Assert.Equal(0, result.GetPixel(1, 3).A);
+        }
+
+        [Fact]
+        public void PaletteEditorUndoesAndRedoesAColourChange()
+        {
+            var pd = new PalletData { LoadFile = Path.Combine(dir, "ed.itpd") };
+            pd.SetColor(Color.Red, 0, 1);
+            PalletData.LineSave(pd);
+            using (var form = new PalletViewForm())
+            {
+                form.MyCtrl.PalletFromPath(pd.LoadFile);
+                var view = AllControls(form).OfType<OnePalletView>().Single();
+
+                view.acColorSet_Prepare(0, 1, Color.Blue);
+                SameColor(Color.Blue, view.MyData.GetColor(0, 1));
+                form.MyCtrl.Undo.DoUndo();
+                SameColor(Color.Red, view.MyData.GetColor(0, 1));
+                form.MyCtrl.Undo.DoRedo();
+                SameColor(Color.Blue, view.MyData.GetColor(0, 1));
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> AllControls(Control c)
+        {
+            foreach (Control k in c.Controls)
+            {
+                yield return k;
+                foreach (var d in AllControls(k)) yield return d;
+            }
+        }
+    }
+}
