@@ -157,6 +157,102 @@ namespace IceTray.Tests
             }
         }
 
+        // --- rules those jobs rest on ---
+
+        [Fact]
+        public void PsdErrorSkipGivesUpQuietlyOnABadSignatureOrDepth()
+        {
+            string badSig = Path.Combine(dir, "bad.psd");
+            File.WriteAllBytes(badSig, new byte[64]);
+            string deep = Path.Combine(dir, "deep.psd");
+            FileCreate.FileWrite(new PsdData(new PsdHeader(new Size(2, 2)) { Depth = 16 }), deep);
+
+            foreach (var path in new[] { badSig, deep })
+            {
+                var psd = new PsdData(path, PsdLoadMode.ErrorSkip);
+                Assert.True(psd.IsError);
+                Assert.Empty(psd.Layers);
+                Assert.Null(TryLoader.Start(path));
+            }
+        }
+
+        [Fact]
+        public void PalletInfoOverrideKeepsOnNullAndClearsOnNothingWord()
+        {
+            var parent = new PalletInfo { PalletName = "chara", AddCode = "BlackOnly", Pattern = "ab" };
+            parent.Override(new PalletInfo { PalletName = PalletSettingForm.NothingWord, Pattern = "x" });
+
+            Assert.Null(parent.PalletName);
+            Assert.Equal("BlackOnly", parent.AddCode);
+            Assert.Equal("x", parent.Pattern);
+            Assert.False(new PalletInfo { AddCode = PalletSettingForm.NothingWord }.IsEmpty);
+        }
+
+        [Fact]
+        public void FinalPatternJoinsThePaletteDefaultFlagByItsMarks()
+        {
+            var pallet = new PalletName();
+            pallet.Apnd.DefaultFlag = "ab+";
+
+            Assert.Equal("ab+", new PalletInfo().FinalPattern(pallet));
+            Assert.Equal("abc", new PalletInfo { Pattern = "c" }.FinalPattern(pallet));
+            Assert.Equal("cd", new PalletInfo { Pattern = "c/d" }.FinalPattern(pallet));
+            pallet.Apnd.DefaultFlag = "ab";
+            Assert.Equal("c", new PalletInfo { Pattern = "c" }.FinalPattern(pallet));
+            Assert.Equal("c", new PalletInfo { Pattern = "c" }.FinalPattern(new PalletData()));
+        }
+
+        [Fact]
+        public void FilterCodeTakesPriorityOverThePaletteAndKeepsOrDropsItsColours()
+        {
+            var pd = new PalletData();
+            pd.SetColor(Color.Red, 0, 0);
+            pd.SetColor(Color.Blue, 0, 1);
+            var pallet = new PalletName();
+            var baseBm = Fill(4, 4, Color.Red);
+            baseBm.SetPixel(3, 3, Color.Lime);
+            var lineBm = Fill(4, 4, Color.Transparent);
+            lineBm.SetPixel(0, 0, Color.Black);
+            Func<IceBank> bank = () =>
+            {
+                var b = new IceBank();
+                b.Datas.Add(Layer("base", baseBm));
+                b.Datas.Add(Layer("line", lineBm));
+                return b;
+            };
+
+            var black = PalletRun.Run(bank(), new PalletInfo { AddCode = PalletFilterCode.BlackOnly }, pallet).Img;
+            var notBorders = PalletRun.Run(bank(), new PalletInfo { AddCode = PalletFilterCode.NotBorders }, null).Img;
+
+            SameColor(Color.Black, black.GetPixel(0, 0));
+            Assert.Equal(0, black.GetPixel(1, 0).A);
+            Assert.Equal(0, black.GetPixel(3, 3).A);
+            SameColor(Color.Black, notBorders.GetPixel(0, 0));
+            Assert.Equal(0, notBorders.GetPixel(1, 0).A);
+            SameColor(Color.Lime, notBorders.GetPixel(3, 3));
+        }
+
+        [Fact]
+        public void PaletteEditorDropsTheRedoOnANewChange()
+        {
+            var pd = new PalletData { LoadFile = Path.Combine(dir, "ed.itpd") };
+            pd.SetColor(Color.Red, 0, 1);
+            PalletData.LineSave(pd);
+            using (var form = new PalletViewForm())
+            {
+                form.MyCtrl.PalletFromPath(pd.LoadFile);
+                var view = AllControls(form).OfType<OnePalletView>().Single();
+
+                view.acColorSet_Prepare(0, 1, Color.Blue);
+                form.MyCtrl.Undo.DoUndo();
+                view.acColorSet_Prepare(0, 1, Color.Lime);
+                form.MyCtrl.Undo.DoRedo();
+                SameColor(Color.Lime, view.MyData.GetColor(0, 1));
+                form.MyCtrl.Undo.DoUndo();
+                SameColor(Color.Red, view.MyData.GetColor(0, 1));
+            }
+        }
+
         static System.Collections.Generic.IEnumerable<Control> AllControls(Control c)
         {
             foreach (Control k in c.Controls)
