@@ -145,7 +145,7 @@ namespace IceTray
 		{
 			if (fr == null) return;
 
-			// View has no calculation step, so anything but StateIsShow throws.
+			// View has no calculation step, so anything but Inval throws.
 			if ((opr & IceTopOpr.Inval) > 0)
 			{
 				fr.Invalidate();
