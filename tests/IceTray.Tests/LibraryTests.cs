@@ -57,8 +57,10 @@ namespace IceTray.Tests
             string path = Path.Combine(dir, "two.psd");
 
             FileCreate.FileWrite(bank, new PsdHeader(new Size(8, 6)), path);
-            var psd = new PsdData(path);
+            // ErrorSkip, so that a broken header fails here instead of waiting on a dialog
+            var psd = new PsdData(path, PsdLoadMode.ErrorSkip);
 
+            Assert.False(psd.IsError);
             Assert.Equal(new Size(8, 6), psd.Size);
             Assert.Equal(new[] { "bg", "</Layer set>", "ink", "grp" }, psd.Layers.Select(l => l.Name));
             Assert.True(psd.Layers[1].IsUnder);
