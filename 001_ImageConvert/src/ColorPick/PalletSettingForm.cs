@@ -55,8 +55,9 @@ namespace ColorPick
 
         static void Select(ComboBox cb, string value)
         {
-            int i = cb.Items.IndexOf(value ?? "");
-            cb.SelectedIndex = i < 0 ? 0 : i;
+            // A saved value missing from the lists (a renamed palette, a typed code) stays choosable.
+            if (!cb.Items.Contains(value ?? "")) cb.Items.Add(value);
+            cb.SelectedIndex = cb.Items.IndexOf(value ?? "");
         }
 
         static string Chosen(string text) { return string.IsNullOrEmpty(text) ? null : text; }
