@@ -31,6 +31,8 @@ namespace IceTray.Tests
             dir = Path.Combine(Path.GetTempPath(), "iceout_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             OutputForm.OverCut = false;
+            // A run that threw in an earlier test leaves the button lock on.
+            IceSub.BtLockOff();
             form = new IceForm();
         }
 
