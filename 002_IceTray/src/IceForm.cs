@@ -765,9 +765,11 @@ namespace IceTray
                 return;
             }
 
-            // Removing the selected page changes the selection, which reassigns free through
-            // trTab_SelectedIndexChanged.
+            // Another page is selected first (the first one, where Windows goes after removing the
+            // selected page), which reassigns free through trTab_SelectedIndexChanged; Mono
+            // neither shows the next page nor raises the event when the selected page is removed.
             Control c = trTab.Controls[trTab.SelectedIndex];
+            trTab.SelectedIndex = trTab.SelectedIndex == 0 ? 1 : 0;
             trTab.Controls.Remove(c);
         }
 
@@ -1091,7 +1093,7 @@ namespace IceTray
                     // view setting.
                     if (tr != null) { tr.UseCenter = false; }
 
-                    free.Invalidate();
+                    ReFree();
                     ZoomCenter.CenterStateShow();
                 };
 
