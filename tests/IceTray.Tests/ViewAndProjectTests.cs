@@ -229,6 +229,45 @@ namespace IceTray.Tests
             Assert.Same(second, Fr);
         }
 
+        // ---- job 6: lock slide and トレイ倍率変更 ----
+
+        static void Mouse(string name, MouseButtons button, Point p)
+        {
+            typeof(Freezer).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Fr, new object[] { Fr, new MouseEventArgs(button, 1, p.X, p.Y, 0) });
+        }
+
+        [Fact]
+        public void Lock_ADragInTheTraySlidesOnlyTheViewMarker()
+        {
+            Fr.SetRects();
+            var cubes = Kids(Kids(Fr.Raw)[0]);
+            Field<Tatch>(form, "tcLock").On = true;
+            Point from = new Point(cubes[0].ContRect.Left + 2, cubes[0].ContRect.Top + 2);
+            Point to = new Point(cubes[2].ContRect.Left + 2, cubes[0].ContRect.Top + 2);
+            Mouse("Freezer_MouseDown", MouseButtons.Left, from);
+            Mouse("Freezer_MouseMove", MouseButtons.Left, to);
+            Mouse("Freezer_MouseUp", MouseButtons.Left, to);
+
+            Assert.Equal(4, Fr.ViewPoint.Frame);
+            Assert.Equal(0, Fr.OperatePoint.Frame);
+            Assert.DoesNotContain(cubes, c => c.Selected);
+        }
+
+        [Fact]
+        public void TrayZoom_ScalesTheProjectAndTheTraysZoom_ClampedTo500()
+        {
+            var vp = Fr.Raw.ViewSet;
+            var size = new Size(vp.W, vp.H);
+            int blank = vp.BlankW;
+            Dialog.Answer<Utility.Forms.NumForm>(f => f.Controls.OfType<TextBox>().First().Text = "900", DialogResult.OK);
+            Item(MenuButton(), "トレイ倍率変更").PerformClick();
+
+            Assert.Equal(new Size(size.Width * 5, size.Height * 5), new Size(vp.W, vp.H));
+            Assert.Equal(blank * 5, vp.BlankW);
+            Assert.Equal(5f, Fr.Raw.Pos.PrimeZoom);
+        }
+
         // ---- job 15: the View button's menu and the blank alpha selector ----
 
         [Fact]
