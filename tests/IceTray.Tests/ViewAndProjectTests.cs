@@ -206,6 +206,31 @@ namespace IceTray.Tests
             }
         }
 
+        [Fact]
+        public void PsdSource_WithTheLayerCountStoredNegative_ReadsEveryLayer()
+        {
+            var bank = new IceBank();
+            for (int i = 0; i < 3; i++) bank.Datas.Add(new IceByte(Square(4 + i, Color.Red), Point.Empty));
+            string psd = Path.Combine(dir, "neg.psd");
+            FileCreate.FileWrite(bank, new PsdHeader(new Size(20, 20)), psd);
+            // Photoshop stores the count negated when the merged image has transparency
+            var bytes = File.ReadAllBytes(psd);
+            Func<int, int> length = at => (bytes[at] << 24) | (bytes[at + 1] << 16) | (bytes[at + 2] << 8) | bytes[at + 3];
+            int count = 26;
+            count += 4 + length(count);
+            count += 4 + length(count);
+            count += 8;
+            Assert.Equal(3, (bytes[count] << 8) | bytes[count + 1]);
+            bytes[count] = 0xFF;
+            bytes[count + 1] = 0xFD;
+            File.WriteAllBytes(psd, bytes);
+
+            var line = Kids(Fr.Raw)[0];
+            line.SourcePath = psd;
+            Item(RightClick(At(MapName.Head, 0, 0)), "ソースメニュー", "読み込み").PerformClick();
+            Assert.Equal(new[] { 4, 5, 6 }, Kids(line).Select(c => ((IceImage)c.GetParentData(RawsData.Bank)).Size.Width));
+        }
+
         // ---- job 5: tray tabs ----
 
         [Fact]

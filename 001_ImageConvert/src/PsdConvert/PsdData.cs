@@ -89,8 +89,8 @@ namespace PsdConvert
 			InfoBlockSize = Reader.ReadInt(read, ref I, 4);
 			//レイヤー情報その物のレングス
 			LyInfoSize = Reader.ReadInt(read, ref I, 4);
-			//レイヤー数
-			LayNum = Reader.ReadInt(read, ref I, 2);
+			//レイヤー数(負数は透明の合成結果を持つファイル、その絶対値が数)
+			LayNum = System.Math.Abs(Reader.ReadShort(read, ref I, 2));
 
 			//可変長の末尾部分が開始
 			for (int i = 0; i < LayNum; i++)
