@@ -11,7 +11,7 @@ namespace ImageConvert {
 
 			// Locks in 32bpp ARGB so the copy is B,G,R,A bytes; the copy assumes the stride equals
 			// width*4, which holds for this format.
-			BitmapData imgPhoto = img.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+			BitmapData imgPhoto = img.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 			byte[] bmpData = new byte[width * height * 4];
 			System.Runtime.InteropServices.Marshal.Copy(imgPhoto.Scan0, bmpData, 0, bmpData.Length);
 			img.UnlockBits(imgPhoto);

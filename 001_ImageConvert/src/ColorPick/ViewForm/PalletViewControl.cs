@@ -239,7 +239,8 @@ namespace ColorPick.ViewForm
 				Directory.CreateDirectory(p);
 			}
 			
-			System.Diagnostics.Process.Start(p);//階層指定
+			try{ System.Diagnostics.Process.Start(p); }//階層指定
+			catch(System.ComponentModel.Win32Exception){ lbName.Text="フォルダ表示エラー"; }
 		}
 		//[other menu]
 		void MenuButton(object sender,EventArgs e)
