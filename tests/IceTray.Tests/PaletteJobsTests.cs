@@ -251,6 +251,7 @@ namespace IceTray.Tests
             Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 65, 57, 0));
             Raise(view, "OnDoubleClick", EventArgs.Empty);
             var cpc = All(pf).OfType<ColorPickControl>().Single();
+            Assert.True(cpc.Left + ButtonOf(cpc, "適用").Right <= pf.ClientSize.Width);
             Drop(cpc, png);
             var panel = All(cpc).OfType<ImagePanel>().Single(p => p.Name == "ink");
             Raise(panel, "OnClick", EventArgs.Empty);

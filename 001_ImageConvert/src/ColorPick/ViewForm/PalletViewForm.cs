@@ -43,8 +43,9 @@ namespace ColorPick.ViewForm
             }
             MyCtrl.BtColorOpen.Text = "閉じる";
             int preHeight = MyCtrl.Height;
+            // A form narrower than the picker (font scaling under Mono) is widened so 適用 shows.
             ClientSize = new Size(
-                ClientSize.Width,
+                System.Math.Max(ClientSize.Width, cpc.Width),
                 MyCtrl.Height + cpc.Height);
             MyCtrl.Height = preHeight;
             if (pnc != null && !pnc.IsDisposed)
