@@ -95,9 +95,9 @@ static class SaveLoad
 			else if (s == "OutPut---") { OL.OutData = new OutPutData(sr, path); }
 			else
 			{
-				// Objects loaded here are not attached to OL; this branch only consumes their
-				// lines from the stream.
-				OneRaw_Load(s, sr, path);
+				RawBar rw = OneRaw_Load(s, sr, path);
+				if (rw is TopOnLine) { OL.TopSet((OldLine)rw); }
+				else if (rw != null) { OL.RawAdd(rw); }
 			}
 		}
 		return OL;

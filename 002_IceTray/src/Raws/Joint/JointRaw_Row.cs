@@ -108,7 +108,8 @@ namespace IceTray.Raws.Joint
 				HeadMenu_Child( cms, rw );
 			}
 			
-			MenuEXC.LineChange( cms, this, rw );
+			// Tables are cared for (RawAfter) only directly under the main tray, as in __AddRaw.
+			if ( this is MainTray ) MenuEXC.LineChange( cms, this, rw );
 		}
 		
 		protected void HeadMenu_Child( ContextMenuStrip cms, RawBar Target )

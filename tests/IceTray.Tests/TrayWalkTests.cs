@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IceDatas;
+using IceTray;
+using IceTray.Files;
+using IceTray.Freeze;
+using IceTray.IceKey;
+using IceTray.Raws;
+using IceTray.Raws.Joint;
+using IceTray.Raws.Joint.Table;
+using IceTray.Raws.OldLines;
+using IceTray.Rawser;
+using Xunit;
+
+namespace IceTray.Tests
+{
+    /// <summary>
+    /// Tray jobs walked as the running program does them: menus, keys and mouse events on a real
+    /// IceForm (created, not shown).
+    /// </summary>
+    public class TrayWalkTests : IDisposable
+    {
+        readonly IceForm form;
+        readonly string dir;
+
+        public TrayWalkTests()
+        {
+            form = new IceForm();
+            dir = Path.Combine(Path.GetTempPath(), "icetray_walk_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            // a rubber band left by an earlier test would hide the length handles
+            FrMarker.Serect = Rectangle.Empty;
+        }
+
+        public void Dispose()
+        {
+            if (IceForm.Watch != null) { IceForm.Watch.EnableRaisingEvents = false; IceForm.Watch = null; }
+            form.Dispose();
+            try { Directory.Delete(dir, true); } catch { }
+        }
+
+        static Freezer Fr { get { return IceForm.Free; } }
+        static MainTray Tray { get { return (MainTray)IceForm.Free.Raw; } }
+        static List<RawBar> Kids(RawBar rw) { return rw.GetRaws(RawsMode.Joint); }
+
+        static MapPoint At(MapName map, int frame = 0, int row = 0)
+        {
+            var mp = new MapPoint(map);
+            mp.Frame = frame;
+            mp.Row = row;
+            return mp;
+        }
+
+        static ToolStripItemCollection RightClick(MapPoint mp)
+        {
+            Fr.OperatePoint = mp;
+            var cms = IceForm.ClearMenu;
+            Fr.Raw.GetMenus(cms, mp);
+            return cms.Items;
+        }
+
+        static void Click(ToolStripItemCollection items, params string[] path)
+        {
+            ToolStripMenuItem found = null;
+            foreach (var name in path)
+            {
+                found = items.OfType<ToolStripMenuItem>().First(i => i.Text == name);
+                items = found.DropDownItems;
+            }
+            found.PerformClick();
+        }
+
+        static void Mouse(Control c, string ev, MouseButtons b, Point p)
+        {
+            typeof(Control).GetMethod("On" + ev, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(c, new object[] { new MouseEventArgs(b, 1, p.X, p.Y, 0) });
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        /// <summary>A hover in move mode: moves are throttled to one per 50 ms, then the paint lays out the handles.</summary>
+        static void Hover(Point p, MouseButtons b = MouseButtons.None)
+        {
+            Thread.Sleep(60);
+            Mouse(Fr, "MouseMove", b, p);
+            using (var bmp = new Bitmap(Fr.Width, Fr.Height)) Fr.DrawToBitmap(bmp, new Rectangle(0, 0, Fr.Width, Fr.Height));
+        }
+
+        static Point Mid(Rectangle r) { return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
+
+        // ---- jobs 11 and 23: a legacy OpenLine file and 新ライン変換 ----
+
+        [Fact]
+        public void OpenLineFile_OpensWithItsLines_AndNewLineConversionKeepsThem()
+        {
+            string path = Path.Combine(dir, "open.ln");
+            File.WriteAllLines(path, new[] {
+                "OpenLine------", "TopLine------", "Cube------", "Len", "5", "CubeEnd------", "LineEnd------",
+                "Line------", "Cube------", "Len", "3", "CubeEnd------", "Cube------", "Len", "2", "CubeEnd------", "LineEnd------",
+                "Line------", "Cube------", "Len", "4", "CubeEnd------", "LineEnd------",
+                "OpenLineEnd------" });
+
+            ExStarter.LineFile_Open(path);
+            // the new tab is selected; a shown form then switches the current freezer to it
+            typeof(IceForm).GetMethod("trTab_SelectedIndexChanged", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(IceForm.MainForm, new object[] { null, EventArgs.Empty });
+            var open = Assert.IsType<OpenLine>(Fr.Raw);
+            Assert.Equal(3, open.datas.Count);
+
+            var cms = IceForm.ClearMenu;
+            MenuF.Freeze2(cms, Fr);
+            Click(cms.Items, "新ライン変換");
+
+            var lines = Kids(Tray);
+            Assert.Equal(2, lines.Count);
+            Assert.Equal(new[] { 3, 2 }, Kids(lines[0]).Select(c => c.Len));
+            Assert.Equal(new[] { 4 }, Kids(lines[1]).Select(c => c.Len));
+            Assert.Equal(path, Tray.LoadFile);
+        }
+
+        // ---- jobs 7 and 11: tables live only directly under the main tray ----
+
+        [Fact]
+        public void LineInAChildTray_OffersNoTableConversion_TheMainTraysLineDoes()
+        {
+            Click(RightClick(At(MapName.Top)), "アイテム追加", "トレイ");
+            // row 0 is the child tray's compo strip, row 1 its line, row 2 the main tray's line
+            var inChild = RightClick(At(MapName.Head, 0, 1)).OfType<ToolStripMenuItem>().Select(i => i.Text);
+            Assert.DoesNotContain("アイテム変換", inChild);
+
+            Click(RightClick(At(MapName.Head, 0, 2)), "アイテム変換", "デュアルライン");
+            Assert.IsType<DualLine>(Kids(Tray)[1]);
+            Fr.SetBounds(0, 0, 800, 300);
+            using (var bmp = new Bitmap(800, 300)) Fr.DrawToBitmap(bmp, new Rectangle(0, 0, 800, 300));
+        }
+
+        // ---- jobs 10 and 18: digit keys number a cube, the number picks its image on renew ----
+
+        [Fact]
+        public void DigitKey_NumbersTheCube_WhichThenReadsThatFileOfTheSequence_ResetClearsIt()
+        {
+            for (int i = 0; i < 3; i++)
+                using (var b = new Bitmap(2 + i, 3))
+                {
+                    using (var g = Graphics.FromImage(b)) g.Clear(Color.Red);
+                    b.Save(Path.Combine(dir, "cut0" + i + ".png"));
+                }
+            var line = Kids(Tray)[0];
+            var cubes = Kids(line);
+            line.SourcePath = Path.Combine(dir, "cut00.png");
+
+            Fr.OperatePoint = At(MapName.Content, 0, 0);
+            KeyMain.Down_Start(new KeyEventArgs(Keys.D3), Fr);
+            Assert.Equal(3, cubes[0].Number);
+
+            var cms = IceForm.ClearMenu;
+            MenusC.tcRenew(cms);
+            Click(cms.Items, "全て更新");
+            // numbered 3 takes the third file; the unnumbered ones count on from the first
+            Func<RawBar, int> width = c => ((IceImage)c.GetParentData(RawsData.Bank)).Size.Width;
+            Assert.Equal(new[] { 4, 2, 3 }, cubes.Select(width));
+
+            Click(RightClick(At(MapName.Content, 0, 0)), "変換", "数字リセット");
+            Assert.Equal(0, cubes[0].Number);
+        }
+
+        // ---- jobs 9 and 12: move mode drags ----
+
+        [Fact]
+        public void MoveMode_LengthHandleDragLengthensACube_LineHandleDragMovesTheLineUp()
+        {
+            Click(RightClick(At(MapName.Top)), "アイテム追加", "ライン");
+            var upper = Kids(Tray)[0];
+            var lower = Kids(Tray)[1];
+            Fr.SetBounds(0, 0, 800, 300);
+            Hover(Point.Empty);
+            Mouse(Field<Control>(IceForm.MainForm, "tcMove"), "MouseDown", MouseButtons.Left, new Point(5, 5));
+            Assert.True(IceForm.MoveSystemOn);
+
+            // the length handle on the right end of the hovered cube
+            var cube = Kids(lower)[1];
+            Hover(Mid(cube.ContRect));
+            var handle = Mid(Rawser.Remad.MoveMode.MoveRects[1]);
+            Mouse(Fr, "MouseDown", MouseButtons.Left, handle);
+            int pitch = cube.ContRect.Width / 2 + 5;
+            Hover(new Point(handle.X + 2 * pitch, handle.Y), MouseButtons.Left);
+            Mouse(Fr, "MouseUp", MouseButtons.Left, new Point(handle.X + 2 * pitch, handle.Y));
+            Assert.Equal(4, cube.Len);
+
+            // a line's move handle sits one frame before it: scroll the tray right to reach it
+            var mini = Field<Control>(Fr, "miniRect");
+            Mouse(mini, "MouseDown", MouseButtons.Left, new Point(40, 5));
+            Mouse(mini, "MouseMove", MouseButtons.Left, new Point(0, 5));
+            Mouse(mini, "MouseUp", MouseButtons.Left, new Point(0, 5));
+            Hover(Mid(Kids(lower)[0].ContRect));
+            var grip = Mid(((JointRaw)lower).MoveRect);
+            Mouse(Fr, "MouseDown", MouseButtons.Left, grip);
+            Hover(new Point(grip.X, Mid(Kids(upper)[0].ContRect).Y), MouseButtons.Left);
+            Mouse(Fr, "MouseUp", MouseButtons.Left, grip);
+            Assert.Equal(new[] { lower, upper }, Kids(Tray));
+        }
+    }
+}
