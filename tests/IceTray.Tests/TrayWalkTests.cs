@@ -95,6 +95,12 @@ namespace IceTray.Tests
             using (var bmp = new Bitmap(Fr.Width, Fr.Height)) Fr.DrawToBitmap(bmp, new Rectangle(0, 0, Fr.Width, Fr.Height));
         }
 
+        /// <summary>The shared menu as a handler left it (ClearMenu would empty it).</summary>
+        static ContextMenuStrip Shown
+        {
+            get { return (ContextMenuStrip)typeof(IceForm).GetField("CMS", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
         static Point Mid(Rectangle r) { return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
 
         // ---- jobs 11 and 23: a legacy OpenLine file and 新ライン変換 ----
@@ -207,6 +213,48 @@ namespace IceTray.Tests
             Hover(new Point(grip.X, Mid(Kids(upper)[0].ContRect).Y), MouseButtons.Left);
             Mouse(Fr, "MouseUp", MouseButtons.Left, grip);
             Assert.Equal(new[] { lower, upper }, Kids(Tray));
+        }
+
+        // ---- job 25: the paths form ----
+
+        [Fact]
+        public void PathsForm_AddsMovesUpAndDeletesProjectFolders_AndRegistersAProgram()
+        {
+            string a = Directory.CreateDirectory(Path.Combine(dir, "a")).FullName;
+            string b = Directory.CreateDirectory(Path.Combine(dir, "b")).FullName;
+            int before = UserProjList.GetSaveTexts_Core().Length;
+            using (var f = new IceTray.Forms.PathsForm())
+            {
+                Action<string, object> set = (name, v) =>
+                    typeof(IceTray.Forms.PathsForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(f, v);
+                Action<string> press = name =>
+                    typeof(IceTray.Forms.PathsForm).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(f, new object[] { null, EventArgs.Empty });
+                // what the folder and file dialogs hand back, then 追加
+                set("projMemo", a); press("btad1_Click");
+                set("projMemo", b); press("btad1_Click");
+                Assert.Equal(new[] { a, b }, UserProjList.GetSaveTexts_Core().Skip(before));
+
+                // right click on the selected folder: 上へ, then 削除
+                var list = Field<ListBox>(f, "bxProj");
+                list.SelectedIndex = before + 1;
+                Mouse(list, "MouseUp", MouseButtons.Right, Point.Empty);
+                Click(Shown.Items, "上へ");
+                Assert.Equal(new[] { b, a }, UserProjList.GetSaveTexts_Core().Skip(before));
+                list.SelectedIndex = before;
+                Mouse(list, "MouseUp", MouseButtons.Right, Point.Empty);
+                Click(Shown.Items, "削除");
+                Assert.Equal(new[] { a }, UserProjList.GetSaveTexts_Core().Skip(before));
+                Assert.Equal(Path.GetFileName(a), list.Items[before]);
+
+                Field<TextBox>(f, "tbEx").Text = ".walk";
+                set("appMemo", "/bin/true");
+                press("btad2_Click");
+                Assert.Contains(".walk", ExStarter.GetKeys());
+                Assert.Equal(".walk", Field<ListBox>(f, "bxEx").Items.Cast<string>().Last());
+            }
+            UserProjList.MyRemove(before, false);
+            ExStarter.MyRemove(".walk");
         }
     }
 }
