@@ -179,6 +179,47 @@ namespace IceTray.Tests
             Assert.Equal(0, cubes[0].Number);
         }
 
+        // ---- jobs 18 and 20: a watched change renews only the selection when so chosen ----
+
+        [Fact]
+        public void WatchedChange_WithSelectedOnlyRenew_RereadsTheSelectedCubeAndKeepsTheOthers()
+        {
+            Action<int> write = extra =>
+            {
+                for (int i = 0; i < 3; i++)
+                    using (var b = new Bitmap(2 + i + extra, 3))
+                    {
+                        using (var g = Graphics.FromImage(b)) g.Clear(Color.Red);
+                        b.Save(Path.Combine(dir, "cut0" + i + ".png"));
+                    }
+            };
+            Func<RawBar, int> width = c => ((IceImage)c.GetParentData(RawsData.Bank)).Size.Width;
+            write(0);
+            var line = Kids(Tray)[0];
+            var cubes = Kids(line);
+            line.SourcePath = Path.Combine(dir, "cut00.png");
+            Click(RightClick(At(MapName.Head, 0, 0)), "ソースメニュー", "読み込み");
+            Assert.Equal(new[] { 2, 3, 4 }, cubes.Select(width));
+
+            var cms = IceForm.ClearMenu;
+            MenusC.tcRenew(cms);
+            Click(cms.Items, "更新(選択範囲のみ)");
+            try
+            {
+                Fr.SetRects();
+                var c1 = cubes[1].ContRect;
+                FrMarker.SerectCorner = new Point(c1.Left + 2, c1.Top + 2);
+                FrClicker.OnMove_Select(new MouseEventArgs(MouseButtons.Left, 0, c1.Right - 2, c1.Bottom - 2, 0), Fr.Raw);
+                Assert.True(cubes[1].Selected);
+
+                write(10);
+                typeof(IceWatch).GetMethod("watcher_Changed", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Changed, dir, "cut00.png") });
+                Assert.Equal(new[] { 2, 13, 4 }, cubes.Select(width));
+            }
+            finally { IceParam.DefaultRenewSelect = false; }
+        }
+
         // ---- jobs 9 and 12: move mode drags ----
 
         [Fact]

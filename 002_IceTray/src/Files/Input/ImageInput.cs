@@ -146,6 +146,10 @@ internal static class ImageInput {
 				}
 			
 			}
+			else {
+				// An unread block keeps its slot, so the bank keeps its image.
+				list.Add(null);
+			}
 			//------------
 			// 番号　加算
 
