@@ -220,6 +220,28 @@ namespace IceTray.Tests
             finally { IceParam.DefaultRenewSelect = false; }
         }
 
+        // ---- job 9: a background line with its own fixed length ----
+
+        [Fact]
+        public void BgLine_FixedLength_StaysWhenTheTrayGrows_AndOnlyThenTakesLengthChanges()
+        {
+            Click(RightClick(At(MapName.Top)), "アイテム追加", "ＢＧ（下に追加）");
+            var bg = Assert.IsType<WrapBGLine>(Kids(Tray)[1]);
+            Assert.Empty(RightClick(At(MapName.Content, 0, 1)));
+
+            Click(RightClick(At(MapName.Head, 0, 1)), "長さを固定");
+            Click(RightClick(At(MapName.Content, 0, 0)), "伸ばす");
+            Assert.Equal(7, Tray.Len);
+            Assert.Equal(6, bg.Len);
+            Click(RightClick(At(MapName.Content, 0, 1)), "伸ばす");
+            Assert.Equal(7, bg.Len);
+            Assert.Equal("BG(7)", bg.HeadName);
+
+            Click(RightClick(At(MapName.Head, 0, 1)), "長さを固定");
+            Click(RightClick(At(MapName.Content, 0, 0)), "伸ばす");
+            Assert.Equal(8, bg.Len);
+        }
+
         // ---- jobs 9 and 12: move mode drags ----
 
         [Fact]
