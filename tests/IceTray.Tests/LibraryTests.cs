@@ -11,6 +11,7 @@ using IceDatas;
 using ImageConvert.PalletRuns;
 using PsdConvert;
 using Xunit;
+using static IceTray.Tests.TrayUi;
 
 namespace IceTray.Tests
 {
@@ -156,6 +157,14 @@ namespace IceTray.Tests
                 SameColor(Color.Red, view.MyData.GetColor(0, 1));
                 form.MyCtrl.Undo.DoRedo();
                 SameColor(Color.Blue, view.MyData.GetColor(0, 1));
+
+                // A new change after an undo drops the redo.
+                form.MyCtrl.Undo.DoUndo();
+                view.acColorSet_Prepare(0, 1, Color.Lime);
+                form.MyCtrl.Undo.DoRedo();
+                SameColor(Color.Lime, view.MyData.GetColor(0, 1));
+                form.MyCtrl.Undo.DoUndo();
+                SameColor(Color.Red, view.MyData.GetColor(0, 1));
             }
         }
 
@@ -232,36 +241,6 @@ namespace IceTray.Tests
             SameColor(Color.Black, notBorders.GetPixel(0, 0));
             Assert.Equal(0, notBorders.GetPixel(1, 0).A);
             SameColor(Color.Lime, notBorders.GetPixel(3, 3));
-        }
-
-        [Fact]
-        public void PaletteEditorDropsTheRedoOnANewChange()
-        {
-            var pd = new PalletData { LoadFile = Path.Combine(dir, "ed.itpd") };
-            pd.SetColor(Color.Red, 0, 1);
-            PalletData.LineSave(pd);
-            using (var form = new PalletViewForm())
-            {
-                form.MyCtrl.PalletFromPath(pd.LoadFile);
-                var view = AllControls(form).OfType<OnePalletView>().Single();
-
-                view.acColorSet_Prepare(0, 1, Color.Blue);
-                form.MyCtrl.Undo.DoUndo();
-                view.acColorSet_Prepare(0, 1, Color.Lime);
-                form.MyCtrl.Undo.DoRedo();
-                SameColor(Color.Lime, view.MyData.GetColor(0, 1));
-                form.MyCtrl.Undo.DoUndo();
-                SameColor(Color.Red, view.MyData.GetColor(0, 1));
-            }
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> AllControls(Control c)
-        {
-            foreach (Control k in c.Controls)
-            {
-                yield return k;
-                foreach (var d in AllControls(k)) yield return d;
-            }
         }
     }
 }

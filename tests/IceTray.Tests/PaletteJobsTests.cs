@@ -20,6 +20,7 @@ using IceTray.Rawser;
 using PsdConvert;
 using Utility.Forms;
 using Xunit;
+using static IceTray.Tests.TrayUi;
 
 namespace IceTray.Tests
 {
@@ -71,39 +72,11 @@ namespace IceTray.Tests
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        static Freezer Fr { get { return IceForm.Free; } }
         static RawBar Tray { get { return IceForm.Free.Raw; } }
-
-        static MapPoint At(MapName map, int frame = 0, int row = 0)
-        {
-            var mp = new MapPoint(map);
-            mp.Frame = frame;
-            mp.Row = row;
-            return mp;
-        }
 
         static ToolStripMenuItem Item(MapPoint mp, params string[] path)
         {
-            Fr.OperatePoint = mp;
-            var cms = IceForm.ClearMenu;
-            Fr.Raw.GetMenus(cms, mp);
-            ToolStripItemCollection items = cms.Items;
-            ToolStripMenuItem found = null;
-            foreach (var name in path)
-            {
-                found = items.OfType<ToolStripMenuItem>().First(i => i.Text == name);
-                items = found.DropDownItems;
-            }
-            return found;
-        }
-
-        static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control k in c.Controls)
-            {
-                yield return k;
-                foreach (var d in All(k)) yield return d;
-            }
+            return TrayUi.Item(RightClick(mp), path);
         }
 
         /// <summary>Raises a control's protected On* event method, as a mouse or drop would.</summary>
@@ -138,7 +111,7 @@ namespace IceTray.Tests
 
         static Button ButtonOf(Control c, string text)
         {
-            return All(c).OfType<Button>().First(b => b.Text == text);
+            return AllControls(c).OfType<Button>().First(b => b.Text == text);
         }
 
         // ---- job 31: palette and filter menus of a line ----
@@ -206,7 +179,7 @@ namespace IceTray.Tests
         {
             var cached = (PalletName)PalletUsing.PalletCreate(PalName);
             var pf = Editor(ItpdPath);
-            var view = All(pf).OfType<OnePalletView>().Single();
+            var view = AllControls(pf).OfType<OnePalletView>().Single();
 
             view.acColorSet_Prepare(0, 1, Color.Orange);
             view.BtSave.PerformClick();
@@ -219,7 +192,7 @@ namespace IceTray.Tests
             Assert.Equal(Color.Orange.ToArgb(), fresh.ColorLines[0].GetColor(1).ToArgb());
 
             ButtonOf(pf, "新規作成").PerformClick();
-            Assert.Equal(2, All(pf).OfType<OnePalletView>().Count());
+            Assert.Equal(2, AllControls(pf).OfType<OnePalletView>().Count());
         }
 
         [Fact]
@@ -245,17 +218,17 @@ namespace IceTray.Tests
                 bm.Save(png, ImageFormat.Png);
             }
             var pf = Editor(ItpdPath);
-            var view = All(pf).OfType<OnePalletView>().Single();
+            var view = AllControls(pf).OfType<OnePalletView>().Single();
 
             // double-click on the Normal cell of column 0 opens the picker on it
             Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 65, 57, 0));
             Raise(view, "OnDoubleClick", EventArgs.Empty);
-            var cpc = All(pf).OfType<ColorPickControl>().Single();
+            var cpc = AllControls(pf).OfType<ColorPickControl>().Single();
             Assert.True(cpc.Left + ButtonOf(cpc, "適用").Right <= pf.ClientSize.Width);
             Drop(cpc, png);
-            var panel = All(cpc).OfType<ImagePanel>().Single(p => p.Name == "ink");
+            var panel = AllControls(cpc).OfType<ImagePanel>().Single(p => p.Name == "ink");
             Raise(panel, "OnClick", EventArgs.Empty);
-            var main = All(cpc).OfType<PictureBox>().OrderByDescending(p => p.Width).First();
+            var main = AllControls(cpc).OfType<PictureBox>().OrderByDescending(p => p.Width).First();
             Raise(main, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, main.Width / 2, main.Height / 2, 0));
             ButtonOf(cpc, "適用").PerformClick();
 
@@ -272,10 +245,10 @@ namespace IceTray.Tests
             File.WriteAllLines(itpn, new[] { "skin", "hair.itpd" });
             var pf = Editor();
             ButtonOf(pf, "Name編集").PerformClick();
-            var names = All(pf).OfType<PalletNameControl>().Single();
+            var names = AllControls(pf).OfType<PalletNameControl>().Single();
 
             Drop(names, itpn);
-            Assert.Equal(new[] { "skin", "hair.itpd" }, All(names).OfType<ListBox>().Single().Items.Cast<string>());
+            Assert.Equal(new[] { "skin", "hair.itpd" }, AllControls(names).OfType<ListBox>().Single().Items.Cast<string>());
 
             File.WriteAllText(itpn, "other");
             ButtonOf(names, "保存").PerformClick();
@@ -292,13 +265,13 @@ namespace IceTray.Tests
                 nf.SetMinMax(0, 255);
                 Assert.Equal(DialogResult.OK, Drive(nf, () =>
                 {
-                    All(nf).OfType<TextBox>().Single().Text = "300";
+                    AllControls(nf).OfType<TextBox>().Single().Text = "300";
                     ButtonOf(nf, "OK").PerformClick();
                 }));
                 int v;
                 Assert.True(nf.TryGet_Num(out v));
                 Assert.Equal(255, v);
-                All(nf).OfType<TextBox>().Single().Text = "x";
+                AllControls(nf).OfType<TextBox>().Single().Text = "x";
                 Assert.False(nf.TryGet_Num(out v));
             }
             using (var ptf = new PaletteTextForm("old"))

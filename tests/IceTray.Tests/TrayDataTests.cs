@@ -14,6 +14,7 @@ using IceTray.Raws;
 using IceTray.Raws.Joint;
 using IceTray.Rawser;
 using Xunit;
+using static IceTray.Tests.TrayUi;
 
 namespace IceTray.Tests
 {
@@ -40,37 +41,7 @@ namespace IceTray.Tests
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        static Freezer Fr { get { return IceForm.Free; } }
         static MainTray Tray { get { return (MainTray)IceForm.Free.Raw; } }
-        static List<RawBar> Kids(RawBar rw) { return rw.GetRaws(RawsMode.Joint); }
-
-        static MapPoint At(MapName map, int frame = 0, int row = 0)
-        {
-            var mp = new MapPoint(map);
-            mp.Frame = frame;
-            mp.Row = row;
-            return mp;
-        }
-
-        /// <summary>The right click in the tray: operate point, then the item's menus.</summary>
-        static ToolStripItemCollection RightClick(MapPoint mp)
-        {
-            Fr.OperatePoint = mp;
-            var cms = IceForm.ClearMenu;
-            Fr.Raw.GetMenus(cms, mp);
-            return cms.Items;
-        }
-
-        static void Click(ToolStripItemCollection items, params string[] path)
-        {
-            ToolStripMenuItem found = null;
-            foreach (var name in path)
-            {
-                found = items.OfType<ToolStripMenuItem>().First(i => i.Text == name);
-                items = found.DropDownItems;
-            }
-            found.PerformClick();
-        }
 
         static void Key(Keys k, MapPoint at)
         {

@@ -17,6 +17,7 @@ using IceTray.Raws.Joint.Table;
 using IceTray.Raws.OldLines;
 using IceTray.Rawser;
 using Xunit;
+using static IceTray.Tests.TrayUi;
 
 namespace IceTray.Tests
 {
@@ -45,46 +46,12 @@ namespace IceTray.Tests
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        static Freezer Fr { get { return IceForm.Free; } }
         static MainTray Tray { get { return (MainTray)IceForm.Free.Raw; } }
-        static List<RawBar> Kids(RawBar rw) { return rw.GetRaws(RawsMode.Joint); }
-
-        static MapPoint At(MapName map, int frame = 0, int row = 0)
-        {
-            var mp = new MapPoint(map);
-            mp.Frame = frame;
-            mp.Row = row;
-            return mp;
-        }
-
-        static ToolStripItemCollection RightClick(MapPoint mp)
-        {
-            Fr.OperatePoint = mp;
-            var cms = IceForm.ClearMenu;
-            Fr.Raw.GetMenus(cms, mp);
-            return cms.Items;
-        }
-
-        static void Click(ToolStripItemCollection items, params string[] path)
-        {
-            ToolStripMenuItem found = null;
-            foreach (var name in path)
-            {
-                found = items.OfType<ToolStripMenuItem>().First(i => i.Text == name);
-                items = found.DropDownItems;
-            }
-            found.PerformClick();
-        }
 
         static void Mouse(Control c, string ev, MouseButtons b, Point p)
         {
             typeof(Control).GetMethod("On" + ev, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(c, new object[] { new MouseEventArgs(b, 1, p.X, p.Y, 0) });
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
         /// <summary>A hover in move mode: moves are throttled to one per 50 ms, then the paint lays out the handles.</summary>

@@ -18,6 +18,7 @@ using IceTray.Raws.Joint;
 using IceTray.Rawser;
 using PsdConvert;
 using Xunit;
+using static IceTray.Tests.TrayUi;
 
 namespace IceTray.Tests
 {
@@ -56,36 +57,6 @@ namespace IceTray.Tests
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        static Freezer Fr { get { return IceForm.Free; } }
-        static List<RawBar> Kids(RawBar rw) { return rw.GetRaws(RawsMode.Joint); }
-
-        static MapPoint At(MapName map, int frame = 0, int row = 0)
-        {
-            var mp = new MapPoint(map);
-            mp.Frame = frame;
-            mp.Row = row;
-            return mp;
-        }
-
-        static ToolStripMenuItem Item(ToolStripItemCollection items, params string[] path)
-        {
-            ToolStripMenuItem found = null;
-            foreach (var name in path)
-            {
-                found = items.OfType<ToolStripMenuItem>().First(i => i.Text == name);
-                items = found.DropDownItems;
-            }
-            return found;
-        }
-
-        static ToolStripItemCollection RightClick(MapPoint mp)
-        {
-            Fr.OperatePoint = mp;
-            var cms = IceForm.ClearMenu;
-            Fr.Raw.GetMenus(cms, mp);
-            return cms.Items;
-        }
-
         /// <summary>The tray's menu button, left click (MenuF.Freeze1 + Freeze2).</summary>
         static ToolStripItemCollection MenuButton()
         {
@@ -109,11 +80,6 @@ namespace IceTray.Tests
         {
             typeof(IceForm).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(form, new object[] { null, new MouseEventArgs(button, 1, x, y, 0) });
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
         /// <summary>
