@@ -187,6 +187,25 @@ namespace IceTray.Tests
             finally { IceParam.DefaultRenewSelect = false; }
         }
 
+        // ---- job 10: 一括ヘッド変換 for the boxes of a box line ----
+
+        [Fact]
+        public void BoxLine_RubberBandOverTheBoxStrips_OffersHeadConversion_WhichReachesTheBoxes()
+        {
+            Click(RightClick(At(MapName.Top)), "アイテム追加", "ボックスライン");
+            var boxes = Kids(Assert.IsType<BoxTable>(Kids(Tray)[0]));
+            Fr.SetRects();
+            var s0 = boxes[0].Compo.ContRect;
+            var s1 = boxes[1].Compo.ContRect;
+            // the band covers only the header strips of the first two boxes, not their cubes
+            FrMarker.SerectCorner = new Point(s0.Left + 2, s0.Top + 2);
+            FrClicker.OnMove_Select(new MouseEventArgs(MouseButtons.Left, 0, s1.Left + 12, s1.Bottom - 2, 0), Fr.Raw);
+
+            // right click on the first box's cube
+            Click(RightClick(At(MapName.Content, 0, 1)), "一括ヘッド変換", "非表示");
+            Assert.Equal(new[] { true, true, false }, boxes.Select(b => b.StateCheck(StateName.InVisivle)));
+        }
+
         // ---- job 9: a background line with its own fixed length ----
 
         [Fact]

@@ -26,7 +26,7 @@ namespace IceTray.Raws.Joint
         }
 
         /// <summary>
-        /// 中にある選択されたもの全て(自分は含まない)
+        /// 中にある選択されたもの全て(自分は含まない)。コンポの選択はその持ち主の選択
         /// </summary>
         internal static List<RawBar> SelectedRaws(JointPrime jp)
         {
@@ -34,7 +34,7 @@ namespace IceTray.Raws.Joint
             foreach (RawBar rw in jp.GetAllRaws())
             {
                 if (rw == jp) { continue; }
-                if (rw.Selected) { rt.Add(rw); }
+                if (rw.Selected || (rw.Compo != null && rw.Compo.ReadSelected)) { rt.Add(rw); }
             }
             return rt;
         }
