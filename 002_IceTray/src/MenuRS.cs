@@ -94,7 +94,7 @@ namespace IceTray
             //3.ファイル再読み込み
             var tsm2 = new ToolStripMenuItem("読み込み");
             tsm2.Click += delegate
-            { IceForm.Free.Raw.MainWatchChange(rw.SourcePath, true); };
+            { IceForm.Free.Raw.MainWatchChange(rw.SourcePath, true); IceForm.ReView(ViewReflect.Freeze); };
             //4.ファイル起動
             var tsm3 = new ToolStripMenuItem("ファイル起動");
             tsm3.Click += delegate

@@ -131,6 +131,24 @@ namespace IceTray.Tests
             Assert.False(Item(At(MapName.Head, 0, 0), "パレット選択", PalName).Checked);
         }
 
+        [Fact]
+        public void PaletteSettingDialog_OK_SetsTheLinesPalletInfo_AnUntouchedPaletteStays()
+        {
+            var line = Tray.GetRaws(RawsMode.Joint)[0];
+            Item(At(MapName.Head, 0, 0), "パレット選択", PalName).PerformClick();
+
+            Dialog.Answer<ColorPick.PalletSettingForm>(f =>
+            {
+                var add = f.Controls.OfType<ComboBox>().OrderBy(c => c.Top).Last();
+                add.SelectedItem = "BlackOnly";
+                f.Controls.OfType<TextBox>().Single().Text = "ab+";
+            }, DialogResult.OK);
+            Item(At(MapName.Head, 0, 0), "パレット設定画面").PerformClick();
+
+            Assert.Equal(new[] { PalName, "BlackOnly", "ab+" },
+                new[] { line.ThisPalletInfo.PalletName, line.ThisPalletInfo.AddCode, line.ThisPalletInfo.Pattern });
+        }
+
         // ---- job 32: the tray's palette recolours the line's frame in the main view ----
 
         [Fact]

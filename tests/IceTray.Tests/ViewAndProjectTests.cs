@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ColorPick.PalletDatas;
 using ColorPick.ViewForm;
 using IceDatas;
 using IceTray.Datas;
@@ -130,7 +131,9 @@ namespace IceTray.Tests
             tray.LoadFile = ln;
             SaveLoad.Raw_Save(tray, true);
             string itpd = Path.Combine(dir, "pal.itpd");
-            File.WriteAllText(itpd, "");
+            var pd = new PalletData { LoadFile = itpd };
+            pd.SetColor(Color.Red, 0, 0);
+            PalletData.LineSave(pd);
             try
             {
                 // what IceForm_Shown does with Environment.GetCommandLineArgs()
@@ -141,7 +144,9 @@ namespace IceTray.Tests
                 Assert.Equal(2, IceForm.TrTab.TabCount);
                 Assert.Equal("cmd", IceForm.TrTab.SelectedTab.Text);
                 Assert.Equal(ln, Fr.Raw.LoadFile);
-                Assert.Single(Application.OpenForms.OfType<PalletViewForm>(), f => f.Visible);
+                var editor = Assert.Single(Application.OpenForms.OfType<PalletViewForm>(), f => f.Visible);
+                var pal = AllControls(editor).OfType<OnePalletView>().Single();
+                Assert.Equal(Color.Red.ToArgb(), pal.MyData.GetColor(0, 0).ToArgb());
             }
             finally
             {
@@ -195,6 +200,31 @@ namespace IceTray.Tests
             line.SourcePath = psd;
             Item(RightClick(At(MapName.Head, 0, 0)), "ソースメニュー", "読み込み").PerformClick();
             Assert.Equal(new[] { 4, 5, 6 }, Kids(line).Select(c => ((IceImage)c.GetParentData(RawsData.Bank)).Size.Width));
+        }
+
+        // ---- jobs 17 and 18: 読み込み and a source dropped on a Head redraw the main view ----
+
+        [Fact]
+        public void SourceReadAndSourceDropOnAHead_RedrawTheMainView()
+        {
+            for (int i = 0; i < 3; i++)
+                using (var b = Square(10, Color.Red)) b.Save(Path.Combine(dir, "src0" + i + ".png"));
+            var line = Kids(Fr.Raw)[0];
+            line.SourcePath = Path.Combine(dir, "src00.png");
+            int redrawn = 0;
+            IceForm.MyView.Invalidated += (s, e) => redrawn++;
+            Item(RightClick(At(MapName.Head, 0, 0)), "ソースメニュー", "読み込み").PerformClick();
+            Assert.NotEqual(0, redrawn);
+
+            redrawn = 0;
+            Fr.SetRects();
+            var at = Fr.PointToScreen(new Point(line.HeadRect.X + 5, line.HeadRect.Y + line.HeadRect.Height / 2));
+            var drag = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Path.Combine(dir, "src01.png") }),
+                0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+            foreach (var on in new[] { "OnDragEnter", "OnDragDrop" })
+                typeof(Control).GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Fr, new object[] { drag });
+            Assert.Equal(Path.Combine(dir, "src01.png"), line.SourcePath);
+            Assert.NotEqual(0, redrawn);
         }
 
         // ---- job 5: tray tabs ----

@@ -159,8 +159,7 @@ namespace IceTray.Files
             if (ex == ".itpd" || ex == ".itpn")
             {
                 return path => {
-                    // For pallet files the path is not passed on; the pallet form is only shown.
-                    PalletViewAgent.ShowForm();
+                    PalletViewAgent.ShowForm(path);
                 };
             }
             return null;

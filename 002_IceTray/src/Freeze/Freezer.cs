@@ -461,7 +461,7 @@ namespace IceTray.Freeze
             if (done)
             {
                 IceForm.IcePartsRefresh();
-                this.Invalidate();
+                IceForm.ReFree(OnView.ViewReflect.Freeze);
             }
             this.DragOver -= Freezer_DragMove;
             this.DragLeave -= Freezer_DragLeave;

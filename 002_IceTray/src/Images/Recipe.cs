@@ -251,8 +251,6 @@ namespace IceTray.Images
 				}
 				finally
 				{
-					// Removal from going runs on the task thread without lockKey, so it is not
-					// serialized against Run.
 					TaskOut(rc, isBank);
 				}
 			});
@@ -272,10 +270,9 @@ namespace IceTray.Images
 			//稼働を表示
 			StateShow(false, isBank);
 			//ゴミを削除
-			if (going.ContainsKey(rc))
+			lock (lockKey)
 			{
-				going.Remove(rc);
-				return;
+				if (going.Remove(rc)) return;
 			}
 			System.Windows.Forms.MessageBox.Show("削除しようとしたレシピが無い");
 		}
