@@ -455,6 +455,13 @@ namespace IceTray.Tests
             Assert.Equal(new Size(60, 40), psd.Size);
             Assert.Equal(2, psd.Layers.Count);
             Assert.Equal(new Size(60, 40), psd.Layers[1].Bitmap.Size);
+            // other readers take it: the section lengths add up to the file (layer info, then the
+            // 4-byte global layer mask length), and the empty layer has its channel records too
+            byte[] bt = File.ReadAllBytes(psdPath);
+            Func<int, int> at = i => bt[i] << 24 | bt[i + 1] << 16 | bt[i + 2] << 8 | bt[i + 3];
+            Assert.Equal(bt.Length, 34 + 4 + at(34));
+            Assert.Equal(bt.Length, 38 + 4 + at(38) + 4);
+            Assert.All(psd.Layers, l => Assert.Equal(4, l.channels.Count));
 
             // with the operate marker on a cube no item takes the sheet
             Fr.OperatePoint = At(MapName.Content, 0, 0);

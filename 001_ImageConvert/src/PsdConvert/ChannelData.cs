@@ -19,6 +19,9 @@ namespace PsdConvert
 
 		bool dataReading = true;
 
+		/// <summary>圧縮値0（生）で保存されたチャンネル</summary>
+		bool raw;
+
 		public virtual short ID { get { return -1; } }
 
 		public virtual short bit { get { return 3; } }
@@ -40,13 +43,15 @@ namespace PsdConvert
 
 		#region READ
 
-		public void SizesRead( byte[] read , ref long I )
+		public void SizesRead( byte[] read , ref long I , int compression )
 		{
 			data = new byte[LayerH][];
+			// A raw channel is its height in rows of its width in bytes, with no row-count table.
+			raw = compression == 0;
 
 			for( int i = 0 ; i < LayerH ; i++ )
 			{
-				data[i] = new byte[Reader.ReadUInt( read , ref I , 2 )];
+				data[i] = new byte[raw ? LayerW : Reader.ReadUInt( read , ref I , 2 )];
 			}
 
 			dataReading = false;
@@ -74,6 +79,8 @@ namespace PsdConvert
 						st++;
 					}
 				}
+				// A raw row is packed here, so the readers below take it as a stored RLE row.
+				if( raw && 0 < data[i].Length ) data[i] = RLECreate2( data[i] );
 			}
 
 			dataReading = true;

@@ -12,8 +12,9 @@ namespace PsdConvert {
 			int w = ly.W;
 			int h = ly.H;
 			// A width of at least 1 keeps every row non-empty, which RLECreate2 needs because it
-			// reads prime[0] before any length check.
-			if (w < 1 || h < 1) { return; }
+			// reads prime[0] before any length check. A zero-size layer still gets its four channel
+			// records, each channel's data being only its 2-byte compression value.
+			if (w < 1 || h < 1) { ly.channels.AddRange (new ChannelData[] { new B_Channel (ly), new G_Channel (ly), new R_Channel (ly), new Alpha_Channel (ly) }); return; }
 			if (bitmap == null) { return; }
 
 			// カラーチャンネルを４つ用意

@@ -19,9 +19,9 @@ namespace PsdConvert
 		public static void FileWrite( PsdData psd , string path )
 		{
 			int headerSize = psd.Header.ByteSize;
-			// Ten bytes cover the two 4-byte length fields and the 2-byte layer count written
-			// below.
-			int restLength = 10;
+			// Fourteen bytes cover the two 4-byte length fields and the 2-byte layer count written
+			// below, and the 4-byte global layer mask length left zero at the end.
+			int restLength = 14;
 			foreach( var layer in psd.Layers )
 			{
 				restLength += layer.InfoSize();
@@ -34,9 +34,9 @@ namespace PsdConvert
 			//単純に結合
 			long index = 0;
 			psd.Header.ByteWrite( outBt , ref index );
-			Writer.WriteInt( outBt , ref index , 4 , restLength );
-			// The inner length leaves out its own 4-byte field.
-			Writer.WriteInt( outBt , ref index , 4 , restLength - 4  );
+			// Each length leaves out its own 4-byte field; the inner one also the global layer mask length.
+			Writer.WriteInt( outBt , ref index , 4 , restLength - 4 );
+			Writer.WriteInt( outBt , ref index , 4 , restLength - 12  );
 			Writer.WriteInt( outBt , ref index , 2 , psd.Layers.Count  );
 
 			// All layer records must come before any channel data.

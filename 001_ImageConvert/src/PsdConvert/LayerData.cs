@@ -263,7 +263,7 @@ namespace PsdConvert
 				// SizesRead and DataRead_Set consumed.
 				int pI = (int)I;
 				compression = Reader.ReadInt(read, ref I, 2);
-				channels[i].SizesRead(read, ref I);
+				channels[i].SizesRead(read, ref I, compression);
 				channels[i].DataRead_Set(read, ref I);
 				I = pI + channels[i].DataSize;
 			}
