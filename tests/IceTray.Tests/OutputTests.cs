@@ -169,6 +169,18 @@ namespace IceTray.Tests
             Assert.Equal(6, Directory.GetFiles(lineDir, "A_run*.png").Length);
         }
 
+        [Fact]
+        public void OutputForm_EmptyFolderWithNoneAbove_IsNotSet_OutputDoesNotRun()
+        {
+            var tray = SourcedTray();
+            SetByForm(tray, null, "walk", true, false);
+
+            Assert.Null(tray.OutData);
+            Assert.Equal("出力フォルダが設定されていません", IceForm.State.Text);
+            PressOutput();
+            Assert.Equal("出力データが設定されていません", IceForm.State.Text);
+        }
+
         // A tray whose one line of three 2-frame cubes reads red, green and blue from a PNG
         // sequence, shown in the tray tab as the program holds it.
         RawBar SourcedTray()
