@@ -384,6 +384,40 @@ namespace IceTray.Tests
             }
         }
 
+        [Fact]
+        public void ListTab_TwoProjectFoldersOfOneName_FromThePathsForm_EachOpensItsOwn()
+        {
+            string a = Directory.CreateDirectory(Path.Combine(dir, "a", "anim")).FullName;
+            string b = Directory.CreateDirectory(Path.Combine(dir, "b", "anim")).FullName;
+            var list = IceForm.DataList;
+            Action<string> open = item => { list.SelectedItem = item; UserProjList.DataList_DoubleClick(); };
+            UserProjList.CurrentFolder = ProjectPath.IceTopFolder;
+            try
+            {
+                // パス設定: the folder dialog hands back each folder, then 追加
+                using (var f = new PathsForm())
+                {
+                    foreach (var p in new[] { a, b })
+                    {
+                        typeof(PathsForm).GetField("projMemo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(f, p);
+                        typeof(PathsForm).GetMethod("btad1_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(f, new object[] { null, EventArgs.Empty });
+                    }
+                }
+                open("anim");
+                Assert.Equal(a, UserProjList.CurrentFolder);
+                open("<Top Directory>");
+                open(b);
+                Assert.Equal(b, UserProjList.CurrentFolder);
+            }
+            finally
+            {
+                foreach (var p in new[] { a, b })
+                    UserProjList.MyRemove(Array.IndexOf(UserProjList.GetSaveTexts_Core(), p), false);
+                UserProjList.CurrentFolder = null;
+            }
+        }
+
         // ---- job 26: size/fps dialog ----
 
         [Fact]

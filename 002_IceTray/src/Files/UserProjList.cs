@@ -101,8 +101,8 @@ namespace IceTray.Files
             foreach (string s in projects) {
                 name = Path.GetFileName(s);
                 if (Directory.Exists(s)) {
-                    // Two projects whose folders share a final name would make Add throw on the
-                    // duplicate key.
+                    // A folder whose final name is already listed is listed by its full path.
+                    if (dic.ContainsKey(name)) { name = s; }
                     dic.Add(name, s);
                 }
                 else {
