@@ -116,6 +116,31 @@ namespace IceTray.Tests
             using (var bmp = new Bitmap(800, 300)) Fr.DrawToBitmap(bmp, new Rectangle(0, 0, 800, 300));
         }
 
+        // ---- job 11: a dual line's head menu ----
+
+        [Fact]
+        public void DualLineHead_OffersLineMode_AndTheBaseLineHeightMovesTheCubeRowsAtOnce()
+        {
+            Click(RightClick(At(MapName.Top)), "アイテム追加", "デュアルライン");
+            var dual = Assert.IsType<DualLine>(Kids(Tray)[0]);
+            Click(RightClick(At(MapName.Head, 0, 0)), "アイテム追加", "トレイ");
+            // the tray's compo cell follows the three cubes (two frames each); three lines make room to move
+            Click(RightClick(At(MapName.Content, 6, 0)), "ライン追加");
+            Click(RightClick(At(MapName.Content, 6, 0)), "ライン追加");
+            // single mode draws the compo row taller, at once
+            var compo = Kids(dual)[0].Compo;
+            int dualHeight = compo.ContRect.Height;
+            Click(RightClick(At(MapName.Head, 0, 0)), "ラインモード", "シングル");
+            Assert.True(compo.ContRect.Height > dualHeight);
+
+            var cube = Kids(Kids(dual)[0])[0];
+            Func<int, bool> inRow = r => Kids(Field<List<RawBar>>(dual, "SubJoins")[r]).Contains(cube);
+            Click(RightClick(At(MapName.Head, 0, 0)), "基本ラインの高さ", "下げる");
+            Assert.True(inRow(2));
+            Click(RightClick(At(MapName.Head, 0, 0)), "基本ラインの高さ", "上げる");
+            Assert.True(inRow(1));
+        }
+
         // ---- jobs 10 and 18: digit keys number a cube, the number picks its image on renew ----
 
         [Fact]

@@ -251,6 +251,7 @@ namespace IceTray.Raws.Joint.Table
 			//---------------- アイテム追加
 
 			__AddRaw(cms);
+			__LineMode(cms);
 			
 			//---------------- 表示行の上げ下げ
 
@@ -325,6 +326,7 @@ namespace IceTray.Raws.Joint.Table
 
 				tsm1.Click += (a, b) => {
 					PrimeRow -= 1;
+					IceAction.CommonReload(this);
 
 				};
 
@@ -344,6 +346,7 @@ namespace IceTray.Raws.Joint.Table
 
 				tsm2.Click += (a, b) => {
 					PrimeRow += 1;
+					IceAction.CommonReload(this);
 				};
 
 				ts.DropDownItems.Add(tsm2);
@@ -385,8 +388,8 @@ namespace IceTray.Raws.Joint.Table
 				tsm2.Click += (a, b) => {
 					
 					LineMode = states[index];
-					// The view is refreshed after the mode changes.
-					IceForm.ReFree(OnView.ViewReflect.Freeze);
+					// The tray is reloaded after the mode changes, so the compo row takes its new height.
+					IceAction.CommonReload(this);
 				};
 				
 				ts.DropDownItems.Add(tsm2);
