@@ -36,7 +36,7 @@ namespace IceTray.Tests
 
         public void Dispose()
         {
-            if (IceForm.Watch != null) IceForm.Watch = null;
+            if (IceForm.Watch != null) { IceForm.Watch.EnableRaisingEvents = false; IceForm.Watch = null; }
             form.Dispose();
             try { Directory.Delete(dir, true); } catch { }
         }
