@@ -21,27 +21,12 @@ namespace IceTray.Tests
     /// <summary>
     /// Tray jobs through the menus and keys of a real IceForm (created, not shown).
     /// </summary>
-    public class TrayDataTests : IDisposable
+    public class TrayDataTests : TrayFixture
     {
-        readonly IceForm form;
-        readonly string dir;
-
-        public TrayDataTests()
+        public TrayDataTests() : base("icetray_tray_")
         {
-            form = new IceForm();
-            dir = Path.Combine(Path.GetTempPath(), "icetray_tray_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
             IceForm.Clip = null;
         }
-
-        public void Dispose()
-        {
-            if (IceForm.Watch != null) { IceForm.Watch.EnableRaisingEvents = false; IceForm.Watch = null; }
-            form.Dispose();
-            try { Directory.Delete(dir, true); } catch { }
-        }
-
-        static MainTray Tray { get { return (MainTray)IceForm.Free.Raw; } }
 
         static void Key(Keys k, MapPoint at)
         {

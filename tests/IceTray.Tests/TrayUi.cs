@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using IceTray.Freeze;
 using IceTray.Raws;
+using IceTray.Raws.Joint;
 using IceTray.Rawser;
 
 namespace IceTray.Tests
@@ -63,5 +66,31 @@ namespace IceTray.Tests
                 foreach (var d in AllControls(k)) yield return d;
             }
         }
+    }
+
+    /// <summary>
+    /// A real IceForm (created, not shown) and a temp folder for one tray test; the watcher a test
+    /// switched on is switched off again.
+    /// </summary>
+    public abstract class TrayFixture : IDisposable
+    {
+        protected readonly IceForm form;
+        protected readonly string dir;
+
+        protected TrayFixture(string prefix)
+        {
+            form = new IceForm();
+            dir = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            if (IceForm.Watch != null) { IceForm.Watch.EnableRaisingEvents = false; IceForm.Watch = null; }
+            form.Dispose();
+            try { Directory.Delete(dir, true); } catch { }
+        }
+
+        private protected static MainTray Tray { get { return (MainTray)IceForm.Free.Raw; } }
     }
 }

@@ -25,28 +25,13 @@ namespace IceTray.Tests
     /// Tray jobs walked as the running program does them: menus, keys and mouse events on a real
     /// IceForm (created, not shown).
     /// </summary>
-    public class TrayWalkTests : IDisposable
+    public class TrayWalkTests : TrayFixture
     {
-        readonly IceForm form;
-        readonly string dir;
-
-        public TrayWalkTests()
+        public TrayWalkTests() : base("icetray_walk_")
         {
-            form = new IceForm();
-            dir = Path.Combine(Path.GetTempPath(), "icetray_walk_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
             // a rubber band left by an earlier test would hide the length handles
             FrMarker.Serect = Rectangle.Empty;
         }
-
-        public void Dispose()
-        {
-            if (IceForm.Watch != null) { IceForm.Watch.EnableRaisingEvents = false; IceForm.Watch = null; }
-            form.Dispose();
-            try { Directory.Delete(dir, true); } catch { }
-        }
-
-        static MainTray Tray { get { return (MainTray)IceForm.Free.Raw; } }
 
         static void Mouse(Control c, string ev, MouseButtons b, Point p)
         {
