@@ -170,15 +170,19 @@ namespace IceTray.Tests
         }
 
         [Fact]
-        public void OutputForm_EmptyFolderWithNoneAbove_IsNotSet_OutputDoesNotRun()
+        public void OutputRun_NoFolderOnTheItemOrAbove_ShowsTheStatus_AndWritesNothing()
         {
             var tray = SourcedTray();
-            SetByForm(tray, null, "walk", true, false);
+            var line = tray.GetRaws(RawsMode.Joint)[0];
+            string outDir = Path.Combine(dir, "out");
+            SetByForm(tray, outDir, "walk", true, false);
+            SetByForm(line, null, "run", true, false);
+            Menu(tray, "削除").PerformClick();
 
-            Assert.Null(tray.OutData);
+            Menu(line, "出力実行").PerformClick();
+
             Assert.Equal("出力フォルダが設定されていません", IceForm.State.Text);
-            PressOutput();
-            Assert.Equal("出力データが設定されていません", IceForm.State.Text);
+            Assert.False(Directory.Exists(outDir));
         }
 
         // A tray whose one line of three 2-frame cubes reads red, green and blue from a PNG

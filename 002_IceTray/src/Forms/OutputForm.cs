@@ -83,16 +83,7 @@ namespace IceTray.Forms
 
             this.FormClosing += (s, e) =>
             {
-                if (DialogResult != DialogResult.OK) { return; }
-                // 空欄は親のフォルダで出力する。親にもフォルダが無ければ出力できないので設定しない
-                var up = rw.Parent == null ? null : rw.Parent.GetParentData(RawsData.OutData) as OutPutData;
-                if (OutFolder == null && mode != OutPutMode.Each && (up == null || up.OutFolder == null))
-                {
-                    IceForm.State.Text = "出力フォルダが設定されていません";
-                    DialogResult = DialogResult.Cancel;
-                    return;
-                }
-                OverCut = cbOverCut.Checked;
+                if (DialogResult == DialogResult.OK) { OverCut = cbOverCut.Checked; }
             };
         }
 

@@ -69,6 +69,7 @@ namespace IceTray.Files.Out
                 return;
             }
             string FolderName = od.OutFolder;
+            if (FolderName == null) { IceForm.State.Text = "出力フォルダが設定されていません"; return; }
             string head = od.FinalHeadName;
             // The item's name is overwritten with the output head.
             rw.Name = od.MyHead;
