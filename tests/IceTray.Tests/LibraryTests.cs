@@ -76,22 +76,26 @@ namespace IceTray.Tests
             SameColor(Color.FromArgb(128, 0, 200, 0), rink.Bitmap.GetPixel(3, 1));
         }
 
-        [Fact]
-        public void PsdWithRawLayerChannelsIsReadAsAnRleOneIs()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void PsdWithRawLayerChannelsIsReadAsAnRleOneIs_WithoutAlphaItIsOpaque(bool alpha)
         {
-            // a 3x2 layer on a 4x3 canvas; R, G, B stored raw (compression 0), alpha as RLE
+            // a 3x2 layer on a 4x3 canvas; R, G, B stored raw (compression 0), alpha as RLE or
+            // left out, as ImageMagick writes an opaque layer
             var b = new System.Collections.Generic.List<byte>();
             Action<long, int> be = (v, n) => { for (int i = n - 1; i >= 0; i--) b.Add((byte)(v >> (8 * i))); };
+            int more = alpha ? 16 : 0;
             b.AddRange(System.Text.Encoding.ASCII.GetBytes("8BPS"));
             be(1, 2); be(0, 6); be(3, 2); be(3, 4); be(4, 4); be(8, 2); be(3, 2); be(0, 4); be(0, 4);
-            be(114, 4); be(106, 4); be(1, 2);
-            be(1, 4); be(1, 4); be(3, 4); be(4, 4); be(4, 2);
+            be(98 + more, 4); be(90 + more, 4); be(1, 2);
+            be(1, 4); be(1, 4); be(3, 4); be(4, 4); be(alpha ? 4 : 3, 2);
             foreach (var id in new[] { 0, 1, 2 }) { be(id, 2); be(8, 4); }
-            be(-1, 2); be(10, 4);
+            if (alpha) { be(-1, 2); be(10, 4); }
             b.AddRange(System.Text.Encoding.ASCII.GetBytes("8BIMnorm")); be(0xff000000, 4);
             be(12, 4); be(0, 8); b.AddRange(new byte[] { 3, (byte)'r', (byte)'a', (byte)'w' });
             b.AddRange(new byte[] { 0, 0, 10, 20, 30, 40, 50, 60, 0, 0, 7, 7, 7, 8, 8, 8, 0, 0, 200, 210, 220, 230, 240, 250 });
-            b.AddRange(new byte[] { 0, 1, 0, 2, 0, 2, 0xfe, 0xff, 0xfe, 0xff });
+            if (alpha) { b.AddRange(new byte[] { 0, 1, 0, 2, 0, 2, 0xfe, 0xff, 0xfe, 0xff }); }
             be(0, 4);
             string path = Path.Combine(dir, "raw.psd");
             File.WriteAllBytes(path, b.ToArray());

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ColorPick.PalletDatas;
 using ColorPick.ViewForm;
+using GeneralO;
 using IceDatas;
 using IceTray.Datas;
 using IceTray.Files;
@@ -148,11 +149,44 @@ namespace IceTray.Tests
                 var pal = AllControls(editor).OfType<OnePalletView>().Single();
                 Assert.Equal(Color.Red.ToArgb(), pal.MyData.GetColor(0, 0).ToArgb());
             }
-            finally
+            finally { CommandLineDone(); }
+        }
+
+        [Fact]
+        public void CommandLine_NameTableWithNoPaletteFolder_SaysWhatWasNotRead_AMissingPaletteIsSkipped()
+        {
+            string itpn = Path.Combine(dir, "names.itpn");
+            File.WriteAllText(itpn, "skin\n");
+            string top = IceConnect.PalletTop;
+            IceConnect.PalletTop = Path.Combine(dir, "palette");
+            string said = null;
+            var t = new Timer { Interval = 50 };
+            t.Tick += (s, e) =>
             {
-                typeof(DropStarter).GetField("tank", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-                foreach (var f in Application.OpenForms.OfType<PalletViewForm>().ToList()) f.Dispose();
+                // the table's 「n個のファイルが読み込まれませんでした」 box, captioned with its name
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "names.itpn");
+                if (box == null) return;
+                t.Stop();
+                said = box.Text;
+                box.Close();
+            };
+            try
+            {
+                t.Start();
+                DropStarter.SetFromCommandLine(new[] { "IceTray.exe", itpn, Path.Combine(dir, "gone.itpd") });
+                DropStarter.StartOperate();
+                Application.DoEvents();
+
+                Assert.Equal("names.itpn", said);
+                Assert.Single(Application.OpenForms.OfType<PalletViewForm>(), f => f.Visible);
             }
+            finally { t.Dispose(); IceConnect.PalletTop = top; CommandLineDone(); }
+        }
+
+        static void CommandLineDone()
+        {
+            typeof(DropStarter).GetField("tank", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            foreach (var f in Application.OpenForms.OfType<PalletViewForm>().ToList()) f.Dispose();
         }
 
         // ---- job 3: the main view composites the frame under the view marker ----

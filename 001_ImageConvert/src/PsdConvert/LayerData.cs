@@ -112,6 +112,7 @@ namespace PsdConvert
 				// Four bytes per pixel; each colour channel writes its own slot, and the mask is
 				// applied afterwards.
 				byte[] bts = new byte[W * H * 4];
+				if (!channels.Any(c => c is Alpha_Channel)) { for (int i = 3; i < bts.Length; i += 4) { bts[i] = 255; } }
 				Mask_Channel mask = null;
 				foreach (ChannelData item in channels)
 				{

@@ -47,9 +47,9 @@ namespace IceTray.Forms{
 			return fm;
 		}
         static void PathLoad(PalletViewForm fm,string path){
-            // A null path keeps whatever palette the form already holds; only a non-null path
-            // reloads it.
-            if(path==null)return ;
+            // A null or missing path keeps whatever palette the form already holds; only a file
+            // that exists reloads it.
+            if(path==null||!System.IO.File.Exists(path))return ;
             fm.MyCtrl.PalletFromPath(path);
 
         }

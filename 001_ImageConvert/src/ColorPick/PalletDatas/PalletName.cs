@@ -421,7 +421,7 @@ namespace ColorPick.PalletDatas
             public static List<string> ItpdPathList(string topDir, List<string> heads)
             {
                 List<string> ret = new List<string>();
-                if (topDir == null) return ret;
+                if (topDir == null || !Directory.Exists(topDir)) return ret;
                 var outDic = GetItpdPathDic(topDir, false);
                 var inDic = GetItpdPathDic(topDir, true);
                 foreach (var h in heads)
