@@ -32,7 +32,7 @@ namespace ColorPick.ViewForm.Append {
 			}
 		}
 
-		PalletName pn;
+		PalletName pn = new PalletName ();
 
 		#endregion
 		#region　フォームD&D
