@@ -232,7 +232,14 @@ namespace IceTray.Tests
             {
                 var pal = bm.Palette;
                 pal.Entries[0] = Color.Orange;
+                pal.Entries[1] = Color.Blue;
                 bm.Palette = pal;
+                // orange top-left quarter, blue elsewhere
+                var bits = bm.LockBits(new Rectangle(0, 0, 10, 10), ImageLockMode.WriteOnly, PixelFormat.Format8bppIndexed);
+                for (int y = 0; y < 10; y++)
+                    for (int x = 0; x < 10; x++)
+                        System.Runtime.InteropServices.Marshal.WriteByte(bits.Scan0, y * bits.Stride + x, (byte)(x < 5 && y < 5 ? 0 : 1));
+                bm.UnlockBits(bits);
                 bm.Save(png, ImageFormat.Png);
             }
             var pf = Editor(ItpdPath);
@@ -247,7 +254,8 @@ namespace IceTray.Tests
             var panel = AllControls(cpc).OfType<ImagePanel>().Single(p => p.Name == "ink");
             Raise(panel, "OnClick", EventArgs.Empty);
             var main = AllControls(cpc).OfType<PictureBox>().OrderByDescending(p => p.Width).First();
-            Raise(main, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, main.Width / 2, main.Height / 2, 0));
+            // one screen pixel left of and above the centre lies in the top-left quarter
+            Raise(main, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, (main.Width + 1) / 2 - 1, (main.Height + 1) / 2 - 1, 0));
             ButtonOf(cpc, "適用").PerformClick();
 
             Assert.Equal(Color.Orange.ToArgb(), view.MyData.GetColor(0, 1).ToArgb());

@@ -166,9 +166,10 @@ namespace ColorPick.ViewForm.Picker {
             int h = (canvus.Height + 1) / 2;
             float zoom = FinalZoom;
             // Screen to image-centered coordinates, with Y flipped. Example: a canvas 201 wide
-            // gives w = 101; x = 111 at zoom 2 gives newX 5. The cast truncates toward zero.
-            newX = (int)((x - w) / zoom + UserPoint.X);
-            newY = (int)((h - y) / zoom + _userPoint.Y);
+            // gives w = 101; x = 111 at zoom 2 gives newX 5. X rounds down and Y rounds up, so the
+            // result is the pixel under the cursor.
+            newX = (int)Math.Floor((x - w) / zoom + UserPoint.X);
+            newY = (int)Math.Ceiling((h - y) / zoom + _userPoint.Y);
         }
         /// <summary>色取りの処理</summary>
         private Color __GetColor(int x, int y) {
