@@ -339,9 +339,9 @@ namespace IceDatas
             Composit_CanvasSize(Ds, bank);
         }
         /// <summary>
-        /// A Point is taken as the center, so left and top subtract half the size, but right and
-        /// bottom add the full size. Child banks are composited first so their size is current. No
-        /// sized child gives Size.Empty.
+        /// A Point is taken as the center, so left and top subtract half the size, rounded down,
+        /// and right and bottom add the rest. Child banks are composited first so their size is
+        /// current. No sized child gives Size.Empty.
         /// </summary>
         public static void Composit_CanvasSize(List<IceImage> Ds,IceBank bank)
         {
@@ -360,10 +360,10 @@ namespace IceDatas
                     int j = data.Point.Y - data.Size.Height / 2;
                     if (top == null || top.Value > j)
                         top = j;
-                    int w = data.Point.Y + data.Size.Height;
+                    int w = data.Point.Y + (data.Size.Height + 1) / 2;
                     if (bottom==null || bottom.Value < w)
                         bottom = w;
-                    int i = data.Point.X + data.Size.Width;
+                    int i = data.Point.X + (data.Size.Width + 1) / 2;
                     if (right == null || right.Value < i)
                         right = i;
                     int l = data.Point.X - data.Size.Width / 2;
