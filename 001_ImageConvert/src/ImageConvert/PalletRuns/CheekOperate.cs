@@ -35,7 +35,8 @@ namespace ImageConvert.PalletRuns
                 using (FileStream fs = new FileStream(cheek, FileMode.Open,
                     FileAccess.Read, FileShare.ReadWrite))
                 {
-                    cheekImage = (Bitmap)Bitmap.FromStream(fs);
+                    using (Image img = Bitmap.FromStream(fs))
+                        cheekImage = new Bitmap(img);
                 }
             }
             isCreated = true;
