@@ -216,11 +216,11 @@ namespace ImageConvert.zzzFold
 
 		private static float GetFloat( byte[] dog , int dIndex , int dw , float dxDifRatio , float dyDifRatio , byte bit )
 		{
-			float tmpAF = dog[ dIndex + bit ] * dxDifRatio + dog[ dIndex + 4 + bit ] * ( 1f - dxDifRatio );
+			float tmpAF = dog[ dIndex + bit ] * ( 1f - dxDifRatio ) + dog[ dIndex + 4 + bit ] * dxDifRatio;
 
 			dIndex += dw * 4;
-			float tmp2AF = dog[ dIndex + bit ] * dxDifRatio + dog[ dIndex + 4 + bit ] * ( 1f - dxDifRatio );
-			float lAF = tmpAF * dyDifRatio + tmp2AF * ( 1f - dyDifRatio );
+			float tmp2AF = dog[ dIndex + bit ] * ( 1f - dxDifRatio ) + dog[ dIndex + 4 + bit ] * dxDifRatio;
+			float lAF = tmpAF * ( 1f - dyDifRatio ) + tmp2AF * dyDifRatio;
 
 			return lAF;
 		}
