@@ -236,7 +236,7 @@ namespace IceTray.Tests
             Assert.Equal(new[] { 4, 5, 6 }, Kids(line).Select(c => ((IceImage)c.GetParentData(RawsData.Bank)).Size.Width));
         }
 
-        // ---- jobs 17 and 18: 読み込み and a source dropped on a Head redraw the main view ----
+        // ---- jobs 17 and 18: 読み込み and a source dropped on a Head redraw the main view; ファイル名変更 ----
 
         [Fact]
         public void SourceReadAndSourceDropOnAHead_RedrawTheMainView()
@@ -259,6 +259,27 @@ namespace IceTray.Tests
                 typeof(Control).GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Fr, new object[] { drag });
             Assert.Equal(Path.Combine(dir, "src01.png"), line.SourcePath);
             Assert.NotEqual(0, redrawn);
+
+            // ファイル名変更 onto a file that exists replaces it once the dialog's overwrite prompt says OK
+            // (in a folder without images: Mono's dialog can hang closing while it makes thumbnails)
+            string ren = Directory.CreateDirectory(Path.Combine(dir, "ren")).FullName;
+            File.WriteAllText(Path.Combine(ren, "a.psd"), "a");
+            File.WriteAllText(Path.Combine(ren, "b.psd"), "b");
+            line.SourcePath = Path.Combine(ren, "a.psd");
+            AnswerFile(Path.Combine(ren, "b.psd"));
+            var yes = new Timer() { Interval = 50 };
+            yes.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+                if (box == null || !box.Visible) return;
+                yes.Dispose();
+                box.DialogResult = DialogResult.OK;
+            };
+            yes.Start();
+            Item(RightClick(At(MapName.Head, 0, 0)), "ソースメニュー", "ファイル名変更").PerformClick();
+            Assert.Equal(Path.Combine(ren, "b.psd"), line.SourcePath);
+            Assert.Equal(new[] { "a" }, File.ReadAllLines(Path.Combine(ren, "b.psd")));
+            Assert.False(File.Exists(Path.Combine(ren, "a.psd")));
         }
 
         // ---- job 5: tray tabs ----

@@ -93,11 +93,15 @@ namespace IceTray.Files.Out
 			{
 				string outstr = ofd.FileName;
 
-				// The destination comes from the dialog, so a name that already exists makes
-				// File.Move throw; the exists check only covers the source vanishing while the
-				// dialog was open.
-				if(System.IO.File.Exists(prime))
+				// The destination comes from the dialog, so a name that already exists has had its
+				// overwrite confirmed and is replaced; the exists check only covers the source
+				// vanishing while the dialog was open.
+				if(System.IO.File.Exists(prime) && !string.Equals(System.IO.Path.GetFullPath(prime), System.IO.Path.GetFullPath(outstr), System.StringComparison.OrdinalIgnoreCase))
+				{
+					if(System.IO.File.Exists(outstr))
+						System.IO.File.Delete(outstr);
 					System.IO.File.Move(prime, outstr);
+				}
 
 				return outstr;
 			}
