@@ -202,6 +202,11 @@ namespace IceTray.Files.Out
                 {
                     refLn = _GetRefLine((JointRaw_Row)main);
                 }
+                if (refLn == null)
+                {
+                    IceForm.State.Text += "[joint変換エラー]";
+                    return;
+                }
                 Line_Joint(main, refLn, head, FolderName, map, AddPos, Data);
             }
             else
@@ -225,6 +230,7 @@ namespace IceTray.Files.Out
 
         static void OverCut(string path)
         {
+            if (path == null) return;
             // Deletes the next-numbered files one after another until a number is missing.
             for (string name = NextNumFile(path); name != null; name = NextNumFile(name))
             {
