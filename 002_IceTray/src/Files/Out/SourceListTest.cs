@@ -85,9 +85,9 @@ namespace IceTray.Files.Out
 
 			DateTime t1 = DateTime.Now;
 
-			// rtes2 expects the width/height header that test2 writes; files from test1 are plain
-			// BMPs in a different layout.
-			rtes2();
+			// rtes1 reads the plain BMP files that test1 writes; rtes2 expects the width/height
+			// header that test2 writes.
+			rtes1();
 
 			DateTime t2 = DateTime.Now;
 
