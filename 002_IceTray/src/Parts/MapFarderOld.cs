@@ -280,7 +280,7 @@ internal class MapFarderOld : UserControl {
 			space = space.SpinXY() ;
 		}
 
-		Drawing.__DrawFerder( g , over , map , white , centerRect , space ) ;
+		Drawing.__DrawFerder( g , over , centerRect , white , map , space ) ;
 
 		// デバッグ表示
 		if( subDrawOn ) {
