@@ -57,7 +57,7 @@ namespace IceTray.Raws.Test
 
 		public override RawBar GetOperateRaw(MapPoint p)
 		{
-			if (p.Map == MapName.None)
+			if (p.Map == MapName.Content)
 			{
 				foreach(RawBar rw in JoinRaws)
 				{
@@ -66,7 +66,7 @@ namespace IceTray.Raws.Test
 					MapPoint dp = this.SearchRelative(rw, p.Frame, p.Row);
 					if (dp.Map == MapName.Head)
 					{ return rw; }
-					else if (dp.Map == MapName.None)
+					else if (dp.Map == MapName.Content)
 					{
 						return rw.GetOperateRaw(dp);
 					}
@@ -176,7 +176,7 @@ namespace IceTray.Raws.Test
 					rw.HeadMenusAdd(cms, 0, mode);
 					break;
 				}
-				else if (mp.Map == MapName.None)
+				else if (mp.Map == MapName.Content)
 				{
 					rw.ContMenusAdd(cms, mp.ToPoint, mode);
 					break;
@@ -198,7 +198,7 @@ namespace IceTray.Raws.Test
 				foreach (RawBar rw in this.ViewRaws)
 				{
 					MapPoint mp = this.SearchRelative(rw, f, row);
-					if (mp.Map == MapName.None)
+					if (mp.Map == MapName.Content)
 					{
 						rw.DataCollect(mp.Frame, mp.Row, Bank, Data, mode);
 					}
