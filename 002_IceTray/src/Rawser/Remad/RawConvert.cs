@@ -104,10 +104,11 @@ namespace IceTray.Rawser.Remad
         public static WrapBGLine BGLine_FromCube(ChildCube cb)
         {
             ChildCube new1 = new ChildCube();
+            new1.StateCopy(cb, true, false);
             WrapBGLine ip = new WrapBGLine(new1);
             RawCopy(ip, cb);
-            // Only the shared fields and Invisible are carried over. The wrapper holds a new empty
-            // ChildCube, not the original one.
+            // The shared fields and Invisible are carried over. The wrapper holds a new ChildCube
+            // with the original's state and length; its Pos stays on the wrapper alone.
             ip.Invisible = cb.Invisible;
             return ip;
         }
