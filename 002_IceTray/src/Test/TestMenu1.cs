@@ -64,7 +64,8 @@ namespace IceTray.Test
 
             //フォームからInvoke
             Label lb = new Label();
-            // The label has no window handle yet, so Invoke throws InvalidOperationException here.
+            // Reading Handle creates the window handle that Invoke needs.
+            IntPtr handle = lb.Handle;
             lb.Invoke((MethodInvoker)(() => { }));
         }
         public static void MockViews(ContextMenuStrip cms)
