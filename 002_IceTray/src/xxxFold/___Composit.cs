@@ -25,6 +25,7 @@ namespace IceTray.xxxFold {
             // A faded copy is drawn, so the caller's bitmap is left as it is.
             if (pos.Alpha != 100f) source = AlphaConvert(source, pos.Alpha);
             g.DrawImage(source, X, Y, SizeW, SizeH);
+            if (pos.Alpha != 100f) source.Dispose();
         }
         public static void ViewDraw(Graphics g, Bitmap im, Pos pos, float zoom, Size viewsize) {
             float CW = ((float)viewsize.Width) / 2;
@@ -48,6 +49,7 @@ namespace IceTray.xxxFold {
             x = (cW - ((w) / 2)) + x;
             y = (cH - ((h) / 2)) + y;
             g.DrawImage(img, x, y, w, h);
+            if (img != im) img.Dispose();
         }
         public static void Border(Graphics g, Bitmap im, Pos pos, float zoom, Size viewsize, Color c) {
             float CW = ((float)viewsize.Width) / 2;

@@ -54,6 +54,7 @@ namespace ImageConvert.zzzFold
 			}
 
 			g.DrawImage( source , ax , ay , aWidth , aHeight );
+			if( pos.Alpha != 100 ) source.Dispose();
 		}
 
 		private static Bitmap AlphaConvert( Bitmap img , float per )
