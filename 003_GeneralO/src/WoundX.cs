@@ -40,8 +40,8 @@ namespace GeneralO
 			f.Show();
 		}
 		/// <summary>
-		/// One window per control. The entry is never removed, so after its window closes the
-		/// control is mapped to a disposed form and Activate is called on that form.
+		/// One window per control. When its window closes, the control is detached from the form
+		/// and the entry is removed, so the control can be shown again in a new window.
 		/// </summary>
 		static Dictionary<UserControl, MockForm> dic;
 		public static void ShowOnDic(UserControl cont)
@@ -55,6 +55,7 @@ namespace GeneralO
 			if(f == null)
 			{
 				f = new MockForm(cont);
+				f.FormClosed += delegate { cont.Parent = null; dic.Remove(cont); };
 				dic.Add(cont, f);
 				f.Show();				
 			}
