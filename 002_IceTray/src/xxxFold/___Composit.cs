@@ -180,9 +180,9 @@ namespace IceTray.xxxFold {
         }
 
         /// <summary>
-        /// Compares the bytes one by one; it is not a hash, despite the name.
+        /// Compares the bytes one by one.
         /// </summary>
-        public static bool HashCheck(byte[] dog, byte[] cat) {
+        public static bool BytesEqual(byte[] dog, byte[] cat) {
             if (dog.Length != cat.Length) return false;
             for (int i = 0; i < dog.Length; i++)
                 if (dog[i] != cat[i])
