@@ -64,8 +64,8 @@ namespace IceTray.Test
 
             //フォームからInvoke
             Label lb = new Label();
-            // Reading Handle creates the window handle that Invoke needs.
-            IntPtr handle = lb.Handle;
+            // CreateControl makes the window handle that Invoke needs.
+            lb.CreateControl();
             lb.Invoke((MethodInvoker)(() => { }));
         }
         public static void MockViews(ContextMenuStrip cms)
