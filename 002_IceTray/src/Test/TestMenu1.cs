@@ -64,7 +64,8 @@ namespace IceTray.Test
 
             //フォームからInvoke
             Label lb = new Label();
-            // The label has no window handle yet, so Invoke throws InvalidOperationException here.
+            // CreateControl makes the window handle that Invoke needs.
+            lb.CreateControl();
             lb.Invoke((MethodInvoker)(() => { }));
         }
         public static void MockViews(ContextMenuStrip cms)
