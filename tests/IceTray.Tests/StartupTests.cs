@@ -148,15 +148,24 @@ namespace IceTray.Tests
     {
         internal static void Answer<T>(Action<T> fill, DialogResult answer) where T : Form
         {
+            Answer(f => f is T, f =>
+            {
+                fill((T)f);
+                f.Controls.OfType<Button>().First(b => b.DialogResult == answer).PerformClick();
+            });
+        }
+
+        /// <summary>Acts in the next shown form that <paramref name="which"/> picks.</summary>
+        internal static void Answer(Func<Form, bool> which, Action<Form> act)
+        {
             var timer = new Timer() { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                var f = Application.OpenForms.OfType<T>().FirstOrDefault();
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(which);
                 if (f == null || !f.Visible) return;
                 timer.Stop();
                 timer.Dispose();
-                fill(f);
-                f.Controls.OfType<Button>().First(b => b.DialogResult == answer).PerformClick();
+                act(f);
             };
             timer.Start();
         }

@@ -90,20 +90,14 @@ namespace IceTray.Tests
         /// </summary>
         static void AnswerFile(string path, Action<string> proposed = null)
         {
-            var timer = new Timer() { Interval = 50 };
-            timer.Tick += (s, e) =>
+            Dialog.Answer(o => o.GetType().Name == "DialogForm", f =>
             {
-                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "DialogForm");
-                if (f == null || !f.Visible) return;
-                timer.Stop();
-                timer.Dispose();
                 var label = f.Controls.OfType<Label>().First(l => l.Text == "File name:");
                 var name = f.Controls.OfType<ComboBox>().OrderBy(c => Math.Abs(c.Top - label.Top)).First();
                 if (proposed != null) proposed(name.Text);
                 name.Text = path;
                 f.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-            };
-            timer.Start();
+            });
         }
 
         static Bitmap Square(int size, Color c)
@@ -160,19 +154,10 @@ namespace IceTray.Tests
             string top = IceConnect.PalletTop;
             IceConnect.PalletTop = Path.Combine(dir, "palette");
             string said = null;
-            var t = new Timer { Interval = 50 };
-            t.Tick += (s, e) =>
-            {
-                // the table's 「n個のファイルが読み込まれませんでした」 box, captioned with its name
-                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "names.itpn");
-                if (box == null) return;
-                t.Stop();
-                said = box.Text;
-                box.Close();
-            };
+            // the table's 「n個のファイルが読み込まれませんでした」 box, captioned with its name
+            Dialog.Answer(f => f.Text == "names.itpn", box => { said = box.Text; box.Close(); });
             try
             {
-                t.Start();
                 DropStarter.SetFromCommandLine(new[] { "IceTray.exe", itpn, Path.Combine(dir, "gone.itpd") });
                 DropStarter.StartOperate();
                 Application.DoEvents();
@@ -180,7 +165,7 @@ namespace IceTray.Tests
                 Assert.Equal("names.itpn", said);
                 Assert.Single(Application.OpenForms.OfType<PalletViewForm>(), f => f.Visible);
             }
-            finally { t.Dispose(); IceConnect.PalletTop = top; CommandLineDone(); }
+            finally { IceConnect.PalletTop = top; CommandLineDone(); }
         }
 
         static void CommandLineDone()
@@ -267,15 +252,7 @@ namespace IceTray.Tests
             File.WriteAllText(Path.Combine(ren, "b.psd"), "b");
             line.SourcePath = Path.Combine(ren, "a.psd");
             AnswerFile(Path.Combine(ren, "b.psd"));
-            var yes = new Timer() { Interval = 50 };
-            yes.Tick += (s, e) =>
-            {
-                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
-                if (box == null || !box.Visible) return;
-                yes.Dispose();
-                box.DialogResult = DialogResult.OK;
-            };
-            yes.Start();
+            Dialog.Answer(o => o.GetType().Name == "MessageBoxForm", box => box.DialogResult = DialogResult.OK);
             Item(RightClick(At(MapName.Head, 0, 0)), "ソースメニュー", "ファイル名変更").PerformClick();
             Assert.Equal(Path.Combine(ren, "b.psd"), line.SourcePath);
             Assert.Equal(new[] { "a" }, File.ReadAllLines(Path.Combine(ren, "b.psd")));
