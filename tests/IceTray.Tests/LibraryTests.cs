@@ -66,6 +66,7 @@ namespace IceTray.Tests
             Assert.Equal(new[] { "bg", "</Layer set>", "ink", "grp" }, psd.Layers.Select(l => l.Name));
             Assert.True(psd.Layers[1].IsUnder);
             Assert.True(psd.Layers[3].IsTop);
+            Assert.All(new[] { 0, 2, 3 }, i => Assert.True(psd.Layers[i].Visible));
             var rbg = psd.Layers[0];
             Assert.Equal(new Rectangle(0, 0, 8, 6), new Rectangle(rbg.X, rbg.Y, rbg.W, rbg.H));
             SameColor(Color.Red, rbg.Bitmap.GetPixel(0, 0));

@@ -51,14 +51,15 @@ namespace PsdConvert
 			PsdData data = new PsdData( header );
 			Size s = data.Size;
 			
-			foreach( var d in bank.Datas ) LayerCreateAdd( data , d , s );
+			foreach( var d in bank.Datas ) LayerCreateAdd( data , d , s , true );
 
 			FileWrite( data , path );
 		}
 
 		/// <summary>
 		/// A nested bank becomes a group: a closing marker layer, its children, then an opening
-		/// layer carrying the group. Children are always written with eye set to true.
+		/// layer carrying the group. Every layer but the closing marker is written with eye set to
+		/// true.
 		/// </summary>
 		private static void LayerCreateAdd( PsdData psd , IceData data , Size canvas , bool eye = false )
 		{
