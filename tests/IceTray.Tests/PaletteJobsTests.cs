@@ -190,6 +190,19 @@ namespace IceTray.Tests
             Assert.Equal(0, black.GetPixel(1, 1).A);
         }
 
+        [Fact]
+        public void Recipe_AfterABuildThatThrows_BuildsTheNextImage()
+        {
+            var recipe = new Recipe();
+            // an unread slot, as BankLoader leaves one, makes the composite throw
+            var unread = new IceBank();
+            unread.Datas.Add(null);
+            Assert.ThrowsAny<Exception>(() => recipe.DataThrough(unread, new ImageConvert.PalletRuns.PalletInfo(), true));
+
+            var image = new IceByte(new Bitmap(2, 2), Point.Empty);
+            Assert.NotNull(recipe.DataThrough(image, new ImageConvert.PalletRuns.PalletInfo(), true));
+        }
+
         // ---- job 33: palette editor: open a file, edit, 保存, トレイ更新 ----
 
         [Fact]

@@ -73,9 +73,10 @@ namespace IceTray.Images
 			isLock = true;
 
 			//文章はビューとして処理して返す
-			IceImage res = ThrowData(data, run, notPallarel);
+			IceImage res;
+			try { res = ThrowData(data, run, notPallarel); }
 			//ロックを解除
-			isLock = false;
+			finally { isLock = false; }
 			//作成結果があればそれを返す
 			if (res != null) return res;      
 			//データがないなら返さない
