@@ -37,8 +37,8 @@ namespace IceTray.Rawser.Analyze
         //マップで使用
         public static MapPoint GetRow_Complete(RawBar rw, int any)
         {
-            // RowIndex is presumably zero by default on a fresh MapPoint, so this sum then +1
-            // gives total view rows, whatever any is once it is not negative.
+            // Walks the view rows down by each child's row count; past the last row gives the
+            // child count.
             MapPoint ret = new MapPoint();
             if (any < 0) {
                 ret.RowIndex = -1;
@@ -49,9 +49,10 @@ namespace IceTray.Rawser.Analyze
             for (int i = 0; i < raw.Count; i++) {
                 RawBar r = raw[i];
                 int rc = r.RowCount;
-                ret.RowIndex += rc;
+                if (any < rc) { ret.RowIndex = i; return ret; }
+                any -= rc;
             }
-            ret.RowIndex += 1;
+            ret.RowIndex = raw.Count;
             return ret;
         }
 
