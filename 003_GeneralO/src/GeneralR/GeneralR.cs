@@ -336,8 +336,7 @@ namespace GeneralR
         void c_MouseMove(object sender, MouseEventArgs e)
         {
             Point p = e.GetPoint();
-            // memo is reset after every move, so the threshold is checked against the previous
-            // move event, not against the press point.
+            // memo stays at the press point, so slow moves add up until the threshold is crossed.
             if (Math.Abs(p.X - memo.X) > dif || Math.Abs(p.Y - memo.Y) > dif)
             {
                 // After the threshold is crossed, these handlers are swapped for the dragging
@@ -348,7 +347,6 @@ namespace GeneralR
                 c.MouseMove += cc_MouseMove;
                 c.MouseUp += cc_MouseUp;
             }
-            memo = p;
         }
 
         void cc_MouseMove(object sender, MouseEventArgs e)
