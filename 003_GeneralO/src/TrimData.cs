@@ -130,13 +130,12 @@ namespace GeneralO
 		{
 			get
 			{
-				// Returns false when either original side is below 1, which is the opposite of
-				// what the name suggests.
+				// Empty when either original side is below 1.
 				if (OriginalW < 1)//originalW == 0
-				return false;
-				if (OriginalH < 1)//originalH == 0
-					return false;
 				return true;
+				if (OriginalH < 1)//originalH == 0
+					return true;
+				return false;
 			}
 		}
 
